@@ -6,19 +6,19 @@ public class Cheats : MonoBehaviour
     void Update()
     {
         
-        if (MouseControl.instance != null)
+        if (GamDataCollector.instance != null)
         {
             if (Input.GetKeyDown(KeyCode.Alpha1))
             {
-                MouseControl.instance.pingerType = 1;
+                GamDataCollector.instance.pingerType = 1;
             }
             if (Input.GetKeyDown(KeyCode.Alpha2))
             {
-                MouseControl.instance.pingerType = 2;
+                GamDataCollector.instance.pingerType = 2;
             }
             if (Input.GetKeyDown(KeyCode.Alpha3))
             {
-                MouseControl.instance.pingerType = 3;
+                GamDataCollector.instance.pingerType = 3;
             }
         }
 

@@ -97,6 +97,7 @@ public class Crew : MonoBehaviour
             AudioManager.instance?.PlayOneShot(gameObject, "event:/SFX/Crew/Death0" + UnityEngine.Random.Range(1, 5));
             alive = false;
             CaptainDialog.instance.DeathDialog();
+            CrewDialogs.instance.DeathDialogs(name);
 
             if (other.transform.parent.GetComponent<BossFish>() != null)
                 AudioManager.instance?.PlayOneShot(gameObject, "event:/SFX/Ship/HitMetal02");
@@ -113,6 +114,7 @@ public class Crew : MonoBehaviour
         AudioManager.instance?.PlayOneShot(gameObject, "event:/SFX/Crew/Death0" + UnityEngine.Random.Range(1, 5));
         alive = false;
         CaptainDialog.instance.DeathDialog();
+        CrewDialogs.instance.DeathDialogs(name);
 
         if (Man_SpawnControl.instance.state == 6)
         {

@@ -43,7 +43,7 @@ public class DebugBinds : MonoBehaviour
             {
                 Camera.main.GetComponent<FollowTarget_X_Y>().enabled = !Camera.main.GetComponent<FollowTarget_X_Y>().enabled;
                 Camera.main.GetComponent<Camera_scroll>().enabled = !Camera.main.GetComponent<Camera_scroll>().enabled;
-                Camera.main.GetComponent<CamController>().enabled = !Camera.main.GetComponent<CamController>().enabled;
+                Camera.main.GetComponent<CameraControl>().enabled = !Camera.main.GetComponent<CameraControl>().enabled;
             }
 
             if (Input.GetKey(KeyCode.F12))

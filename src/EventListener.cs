@@ -2,7 +2,7 @@ using UnityEngine;
 using Valnolio;
 using UnityEngine.Events;
 public class EventListener : MonoBehaviour {
-	public GameEvent                listenTo;
+	public Valnolio.GameEvent       listenTo;
 	public          UnityEvent response;
 	void OnEnable() {
 		listenTo.listeners += response.Invoke;

@@ -95,6 +95,7 @@ public class LureDropper : MonoBehaviour
         Camera.main.GetComponent<Camera_scroll>().followTarget = gameObject;
         
         AudioManager.instance?.PlayOneShot(this.gameObject, "event:/SFX/Weapons/LureBombDrop01");
+        CaptainDialog.instance.LureDrop();
     }
 
     IEnumerator dropper()

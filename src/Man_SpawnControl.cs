@@ -481,7 +481,7 @@ public class Man_SpawnControl : MonoBehaviour
 
     private bool isEveryoneDed()
     {
-        for (int i = 0; i < crewMember.Count -1; i++)
+        for (int i = 0; i < crewMember.Count; i++)
         {
             if(crewMember[i].alive == true)
             {

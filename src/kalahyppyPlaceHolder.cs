@@ -11,7 +11,8 @@ public class kalahyppyPlaceHolder : MonoBehaviour
     private Vector3 startingPoint;
     private Vector3 controlPoint;
     private Vector3 endingPoint;
-    
+    private float value = 0;
+
 
     // Start is called before the first frame update
     void Start()
@@ -25,7 +26,6 @@ public class kalahyppyPlaceHolder : MonoBehaviour
     void Update()
     {
         controlPoint = (startingPoint + (endingPoint - startingPoint) / 2) + Vector3.up * 5;
-        float value = 0;
         if (value < 1)
         {
             value = value + (1 * Time.deltaTime);
