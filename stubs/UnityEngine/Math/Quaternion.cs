@@ -31,13 +31,14 @@ namespace UnityEngine {
 
         public Vector3 eulerAngles {
             get {
-                // Rows of the rotation matrix R = Ry * Rx * Rz.
-                float m00 = 1f - 2f * (y * y + z * z), m02 = 2f * (x * z + w * y);
-                float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z), m12 = 2f * (y * z - w * x);
-                float m20 = 2f * (x * z - w * y), m22 = 1f - 2f * (x * x + y * y);
-                float sx = Mathf.Clamp(-m12, -1f, 1f);
-                double ex = Math.Asin(sx), ey, ez;
-                if (Math.Abs(sx) < 0.99999f) {
+                // Entries of the rotation matrix R = Ry * Rx * Rz, in double for accuracy near +-90 degrees of x.
+                double qx = x, qy = y, qz = z, qw = w;
+                double m00 = 1 - 2 * (qy * qy + qz * qz), m02 = 2 * (qx * qz + qw * qy);
+                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz), m12 = 2 * (qy * qz - qw * qx);
+                double m20 = 2 * (qx * qz - qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy);
+                double cx = Math.Sqrt(m10 * m10 + m11 * m11);
+                double ex = Math.Atan2(-m12, cx), ey, ez;
+                if (cx > 1e-6) {
                     ey = Math.Atan2(m02, m22);
                     ez = Math.Atan2(m10, m11);
                 } else {
@@ -50,9 +51,10 @@ namespace UnityEngine {
         }
 
         static float Wrap(double rad) {
-            float d = (float)(rad * (180.0 / Math.PI)) % 360f;
-            if (d < 0f) d += 360f;
-            return d >= 360f ? 0f : d;
+            double d = rad * (180.0 / Math.PI) % 360.0;
+            if (d < 0) d += 360.0;
+            float f = (float)d + 0f;
+            return f >= 360f ? 0f : f;
         }
 
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
