@@ -113,12 +113,11 @@ namespace UnityEngine {
         internal static void DestroyNow(Object o) {
             if (o == null) return;
             if (o is GameObject go) {
-                Transform p = go.transform.parentRaw;
                 Kill(go);
-                if (p != null) p.children.Remove(go.transform);
+                go.transform.parentRaw?.children.RemoveAll(t => ReferenceEquals(t, go.transform));
             }
             else if (o is Transform) Debug.LogError("Can't destroy a Transform; destroy its GameObject instead.");
-            else if (o is Component c) { KillComponent(c); c.go.components.Remove(c); }
+            else if (o is Component c) { KillComponent(c); c.go.components.RemoveAll(x => ReferenceEquals(x, c)); }
             else o.destroyed = true;
         }
 
@@ -138,6 +137,13 @@ namespace UnityEngine {
             c.destroyed = true;
         }
 
+        // Due to be destroyed at the end of this frame: such a behaviour never starts.
+        static bool Dying(Object obj) {
+            foreach (var (o, t) in destroys)
+                if (ReferenceEquals(o, obj) && t <= Time.timeD + 1e-7) return true;
+            return false;
+        }
+
         static void ForLive(string message, bool needStart = true) {
             foreach (var b in behaviours.ToArray())
                 if (b.live && !b.destroyed && (b.started || !needStart)) Call(b, message);
@@ -150,14 +156,11 @@ namespace UnityEngine {
             try {
                 Input.NextFrame();
                 Time.Advance(dt);
-                for (bool any = true; any;) {
-                    any = false;
-                    foreach (var b in behaviours.ToArray())
-                        if (b.live && !b.started && !b.destroyed) {
-                            b.started = any = true;
-                            if (Call(b, "Start") is IEnumerator e && b.live) b.StartCoroutine(e);
-                        }
-                }
+                foreach (var b in behaviours.ToArray())
+                    if (b.live && !b.started && !b.destroyed && !Dying(b) && !Dying(b.go)) {
+                        b.started = true;
+                        if (Call(b, "Start") is IEnumerator e && b.live) b.StartCoroutine(e);
+                    }
                 Physics.Step(Time.deltaTime);
                 ForLive("Update");
                 RunRoutines(false);

@@ -55,7 +55,7 @@ namespace UnityEngine {
             return (Object[])a;
         }
 
-        // ---- Cloning ----
+        // ---- Cloning (what is due to be destroyed at the end of the frame is still copied) ----
         static T Clone<T>(T original, Transform parent, bool pose, Vector3 pos, Quaternion rot) where T : Object {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -90,7 +90,7 @@ namespace UnityEngine {
                     if (c is Behaviour b) ((Behaviour)n).m_Enabled = b.m_Enabled;
                     map[c] = n;
                 }
-            foreach (Transform child in src.transform.children) CloneTree(child.gameObject, go, map);
+            foreach (Transform child in src.transform.children) CloneTree(child.go, go, map);
             return go;
         }
 
@@ -104,7 +104,7 @@ namespace UnityEngine {
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
                  && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (all || f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (all || f.IsPublic || f.IsDefined(typeof(SerializeField), true))
                         && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                         list.Add(f);
             return fieldCache[(type, all)] = list.ToArray();
