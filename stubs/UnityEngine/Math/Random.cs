@@ -1,8 +1,13 @@
 // Stand-in for UnityEngine's Random (the Unity engine can't be had here): a shared System.Random.
-// Range(int, int) excludes max; Range(float, float) and value include it.
+// Range(int, int) excludes max; Range(float, float) and value include it. Host.Reset seeds it anew
+// with a fixed seed, so that each test draws the same numbers.
 namespace UnityEngine {
     public static partial class Random {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random(0);
+
+        static Random() {
+            Host.OnReset += () => rng = new System.Random(0);
+        }
 
         // Uniform in [0, 1], both ends included.
         public static float value => rng.Next(0, (1 << 24) + 1) / (float)(1 << 24);
