@@ -28,10 +28,11 @@ namespace UnityEngine {
         [SerializeField] internal bool m_IsKinematic;
         [SerializeField] internal RigidbodyConstraints m_Constraints;
 
-        Vector3 pendingAccel, pendingVelocity;
+        // Runtime state, not copied by Instantiate.
+        [System.NonSerialized] Vector3 pendingAccel, pendingVelocity;
 
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
+        [field: System.NonSerialized] public Vector3 velocity { get; set; }
+        [field: System.NonSerialized] public Vector3 angularVelocity { get; set; }
         public float mass { get => m_Mass; set => m_Mass = value; }
         public float drag { get => m_Drag; set => m_Drag = value; }
         public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = value; }

@@ -22,7 +22,7 @@ namespace UnityEngine {
     public partial class ParticleSystem : Component {
         [SerializeField] internal Color m_StartColor = Color.white;
         [SerializeField] internal float m_RateOverTime = 10f;
-        bool playing;
+        [System.NonSerialized] bool playing;
 
         public bool isPlaying => playing;
         public MainModule main => new MainModule(this);
@@ -52,9 +52,9 @@ namespace UnityEngine {
 
     public partial class Animator : Behaviour {
         readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
-        string state = "";
+        [System.NonSerialized] string state = "";
 
-        public float speed { get; set; } = 1f;
+        [field: System.NonSerialized] public float speed { get; set; } = 1f;
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out bool v) && v;
