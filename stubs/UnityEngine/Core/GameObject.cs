@@ -41,7 +41,6 @@ namespace UnityEngine {
                 return !t.go.outOfScene && !t.go.destroyed;
             }
         }
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value) {
             if (activeSelfRaw == value) return;
@@ -89,7 +88,7 @@ namespace UnityEngine {
             foreach (Component c in components) if (c is T t) return t;
             return default;
         }
-        public Component GetComponent(Type type) {
+        internal Component GetComponent(Type type) {
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }

@@ -26,11 +26,8 @@ namespace UnityEngine {
         public static readonly List<(Vector3 From, Vector3 To, Color Color)> Lines = new List<(Vector3, Vector3, Color)>();
 
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color) => Lines.Add((start, end, color));
     }
 
@@ -48,8 +45,6 @@ namespace UnityEngine {
 
     public static partial class Resources {
         static readonly string[] extensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".md", "" };
-
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         // A TextAsset of Resources/<path>.<text extension>, or null.
         public static Object Load(string path, Type systemTypeInstance) {
@@ -80,15 +75,10 @@ namespace UnityEngine {
                 }
             }
         };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type) =>
-            string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, options);
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, options);
 
         // Sets the fields named in the json on an existing object.
         public static void FromJsonOverwrite(string json, object objectToOverwrite) {

@@ -17,7 +17,6 @@ namespace UnityEngine {
         public Vector3 localPosition { get => m_Pos; set => m_Pos = value; }
         public Quaternion localRotation { get => m_Rot; set => m_Rot = value; }
         public Vector3 localScale { get => m_Scale; set => m_Scale = value; }
-        public Vector3 localEulerAngles { get => m_Rot.eulerAngles; set => m_Rot = Quaternion.Euler(value); }
 
         public Vector3 position {
             get => parentRaw == null ? m_Pos : parentRaw.TransformPoint(m_Pos);
@@ -27,7 +26,6 @@ namespace UnityEngine {
             get => parentRaw == null ? m_Rot : parentRaw.rotation * m_Rot;
             set => m_Rot = parentRaw == null ? value : Quaternion.Inverse(parentRaw.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentRaw == null ? m_Scale : Vector3.Scale(parentRaw.lossyScale, m_Scale);
 
         public Vector3 forward => rotation * Vector3.forward;
@@ -79,11 +77,10 @@ namespace UnityEngine {
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
+        public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
+        public void LookAt(Vector3 worldPosition) {
             Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
@@ -95,9 +92,10 @@ namespace UnityEngine {
             if (relativeTo == Space.Self) m_Rot = m_Rot * q; else rotation = q * rotation;
         }
 
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) {
+            var v = new Vector3(x, y, z);
+            position += relativeTo == Space.Self ? rotation * v : v;
+        }
 
         internal virtual void CopyTo(Transform t) {
             t.m_Pos = m_Pos; t.m_Rot = m_Rot; t.m_Scale = m_Scale;
