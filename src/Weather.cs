@@ -116,6 +116,7 @@ public class Weather : MonoBehaviour
                 // target is 0.7 and the ramp starts at 0.8.
                 oldnormalizedRange = Mathf.InverseLerp(0f, manAliveCountMax, manAliveCount+1);
                 laskuKesken = true;
+                oldManAliveCount = manAliveCount;
                 // Skip this frame's ramp step so it begins on the next frame.
                 return;
             }
@@ -132,7 +133,6 @@ public class Weather : MonoBehaviour
             else
             {
                 laskuKesken = false;
-                oldManAliveCount = manAliveCount;
             }
         }
         else
