@@ -124,6 +124,7 @@ public class TextCamera3D : MonoBehaviour
         rainCam = Instantiate(textCam, this.transform.position, Quaternion.identity);
         rainCam.GetComponent<UnityStandardAssets.ImageEffects.PostEffectsBase>().enabled = true;
         rainCam.name = "RainCamera";
+        Destroy(rainCam.GetComponent<TextCamera3D>());
         rainCam.tag = "Untagged"; //disable camera follow movement.
 
         // The canvas was under textCam when it was cloned, so this loop also removes the duplicate
@@ -282,6 +283,7 @@ public class TextCamera3D : MonoBehaviour
             rainCam = Instantiate(textCam, this.transform.position, Quaternion.identity);
             rainCam.GetComponent<UnityStandardAssets.ImageEffects.PostEffectsBase>().enabled = true;
             rainCam.name = "RainCamera";
+            Destroy(rainCam.GetComponent<TextCamera3D>());
             rainCam.tag = "Untagged"; //disable camera follow movement.
 
             foreach (Transform child in rainCam.transform)
