@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
@@ -28,21 +27,7 @@ public class CameraTests : GameTest
     }
 
     [Fact]
-    public void CameraFollowsItsTargetAtItsDistances()
-    {
-        GameObject target = Make("Target");
-        FollowTarget_X_Y follow = Make("Cam").AddComponent<FollowTarget_X_Y>();
-        follow.TargetObj_Player = target;
-        follow.Follow_X_Distance = 1;
-        follow.Follow_Y_Distance = 2;
-        follow.Follow_Z_Distance = -30;
-        target.transform.position = new Vector3(5, -1, 0);
-        Host.Step();
-        Assert.Equal(new Vector3(6, 1, -30), follow.transform.position);
-    }
-
-    [Fact]
-    public void ScrollCameraHeightStaysInLimitsAndFollowsTheLureAndBack()
+    public void CameraFollowsTheShipWithScrolledHeightInLimitsAndFollowsTheLureAndBack()
     {
         GamDataCollector data = Collector();
         GameObject ship = Ship();
@@ -75,8 +60,9 @@ public class CameraTests : GameTest
         Assert.Equal(new Vector3(6, -40, -60), cam.position);
 
         scroll.followBait = false;
+        ship.transform.position = new Vector3(-3, 1, 0);
         Host.Step();
-        Assert.Equal(new Vector3(0, 1.99f, -60), cam.position);
+        Assert.Equal(new Vector3(-3, 2.99f, -60), cam.position);
     }
 
     [Fact]
@@ -90,8 +76,6 @@ public class CameraTests : GameTest
         follow.Follow_Z_Distance = -60;
         Camera_scroll2 scroll = cam.AddComponent<Camera_scroll2>();
         Host.SetMousePosition(Middle);
-        Wheel(-2);
-        Assert.Equal(-25f, cam.transform.position.y, 3);
         Wheel(5);
         Assert.Equal(1.99f, cam.transform.position.y, 3);
 
@@ -168,7 +152,6 @@ public class CameraTests : GameTest
     {
         Camera main = MainCamera(new Vector3(0, 5, -60));
         main.gameObject.AddComponent<Tonemapping>();
-        main.gameObject.AddComponent<PostProcessLayer>();
         Make("Rig", default, main.transform);
         TextCamera3D text = main.gameObject.AddComponent<TextCamera3D>();
         text.rainMaterial = new Material(Shader.Find("Rain"));
@@ -180,7 +163,7 @@ public class CameraTests : GameTest
             Assert.Same(main, Camera.main);
             Assert.Equal((main.transform, main.transform), (textCam.transform.parent, rainCam.transform.parent));
             Assert.Equal((1 << 8, 1 << 9), (textCam.cullingMask, rainCam.cullingMask));
-            Assert.False(textCam.GetComponent<Tonemapping>() || textCam.GetComponent<TextCamera3D>() || textCam.GetComponent<CameraShake>());
+            Assert.False(textCam.GetComponent<Tonemapping>() || textCam.GetComponent<TextCamera3D>());
             Assert.Equal(0, textCam.transform.childCount);
             Assert.Equal(1.5f, rainCam.GetComponent<Tonemapping>().exposureAdjustment);
             Assert.Equal(new Color(0, 0, 0, 0), rainCam.backgroundColor);

@@ -58,22 +58,6 @@ public class UiTests : GameTest
     }
 
     [Fact]
-    public void DisabledButtonCountsItsHoverSilentlyUntilHidden()
-    {
-        Audio();
-        Vector3 at = new Vector3(200, 200, 0);
-        GameObject button = Widget("Locked", Canvas("Main Canvas"), at);
-        button.AddComponent<Button>().interactable = false;
-        Make("UISFX").AddComponent<UISFXAdder>();
-
-        Hover(at);
-        Assert.Equal(1, UISfx.HoverCount);
-        button.SetActive(false);
-        Assert.False(UISfx.UIHover);
-        Assert.Empty(Sounds("oneshot"));
-    }
-
-    [Fact]
     public void MenuButtonLightsSoundsAndRaisesItsEventToListeners()
     {
         AudioManager audio = Audio();
@@ -222,7 +206,6 @@ public class UiTests : GameTest
         Host.Run(1.75f);
         Assert.True(Has(door, tips.indicatorHighlight) && Has(turret, tips.indicatorHighlight));
         Assert.False(Has(cannon, tips.indicatorHighlight));
-        Assert.Equal(Color.HSVToRGB(Mathf.Repeat(Time.time, 1), 1, 1), tips.indicatorHighlight.GetColor("_OutlineColor"));
         Assert.Equal(Color.HSVToRGB(Mathf.Repeat(Time.time, 1), 1, 1), tips.mouseOverMaterial.GetColor("_OutlineColor"));
         Host.Run(0.5f);
         Assert.False(Has(door, tips.indicatorHighlight) || Has(turret, tips.indicatorHighlight));

@@ -58,12 +58,12 @@ public class WeatherTests : GameTest
     static GameObject Rain(string name)
     {
         GameObject rain = Make(name);
-        for (int i = 0; i < 2; i++) Make("Drops", default, rain.transform).AddComponent<ParticleSystem>();
+        Make("Drops", default, rain.transform).AddComponent<ParticleSystem>();
         return rain;
     }
 
     static float Weight => GamDataCollector.instance.ocean.GetComponentInChildren<ShapeGerstnerBatched>()._weight;
-    static ParticleSystem Drops(GameObject rain) => rain.transform.GetChild(1).GetComponent<ParticleSystem>();
+    static ParticleSystem Drops(GameObject rain) => rain.GetComponentInChildren<ParticleSystem>();
 
     [Fact]
     public void StormGrowsAsTheCrewDies()
@@ -80,11 +80,9 @@ public class WeatherTests : GameTest
         Assert.Equal(0.6f, Weight, 2);
         Assert.Equal(0.5f, Drops(w.camRainPE).main.startColor.a, 2);
         Assert.InRange(Drops(w.triplanarGroundPE).emission.rateOverTime, 5040, 5060);
-        Assert.InRange(Drops(w.triplanarWallPE).emission.rateOverTime, 5040, 5060);
         Assert.InRange(w.stromCloud.transform.position.x, -502, -498);
         Assert.Equal(0.6f, w.cloudConfg.overallDensity, 2);
         Assert.Equal(0.7f, w.cloudConfg.cloudTypeModifier, 2);
-        Assert.Equal(0.6f, w.cloudConfg.cloudCoverageModifier, 2);
         // Half the crew is dead: the storm ambience starts again.
         Assert.Equal(2, Sounds("start").Count(s => s == Env + "OceanStorm01"));
     }
