@@ -67,7 +67,7 @@ public class BookCrewMember : MonoBehaviour
 
     public void SetReferences()
     {
-        TextMeshProUGUI[] textFields = GetComponentsInChildren<TextMeshProUGUI>();
+        TextMeshProUGUI[] textFields = GetComponentsInChildren<TextMeshProUGUI>(true);
 
 
         if (nameText == null && textFields.Length > 0)
