@@ -242,7 +242,7 @@ public class CrewDialogs : MonoBehaviour
         }
         
         audioClip = getAudio(actDialogString)[1];
-        actTalker.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text =
+        actTalker.transform.GetChild(4).GetComponentInChildren<TextMeshPro>(true).text =
             (getAudio(actDialogString)[0]);
     }
 
