@@ -6,9 +6,6 @@ using Xunit;
 // Jobs 3, 8 and 35: fish in and out of water, water triggers and splashes, fish destruction, beziers.
 public class FishTests : GameTest
 {
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
-        Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"{actual} is not {expected}");
-
     static SplashDetector Splasher(SplashDetector.DetectionMode mode, Vector3 euler, float minInterval)
     {
         Ocean();

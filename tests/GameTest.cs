@@ -58,6 +58,9 @@ public abstract class GameTest : IDisposable
         Host.Step();
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
+        Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"{actual} is not {expected}");
+
     protected static Vector3 ScreenOf(Vector3 world) => Camera.main.WorldToScreenPoint(world);
 
     protected static GameObject Make(string name, Vector3 position = default, Transform parent = null, bool active = true)
