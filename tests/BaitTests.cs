@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 // Jobs 5 and 6: baiting, grouping and jumps.
@@ -31,16 +30,6 @@ public class BaitTests : GameTest
     }
 
     static Color Glow(Fish fish) => fish.transform.GetChild(0).GetComponent<Renderer>().materials[1].GetColor("_EmissionColor");
-
-    static EventListener Listen(Valnolio.GameEvent gameEvent, UnityAction heard)
-    {
-        EventListener listener = Make("Listener", default, null, false).AddComponent<EventListener>();
-        listener.listenTo = gameEvent;
-        listener.response = new UnityEvent();
-        listener.response.AddListener(heard);
-        listener.gameObject.SetActive(true);
-        return listener;
-    }
 
     [Fact]
     public void BaitFallsThenSinksAtFloatSpeedTakingFishInRangeUpToMaxBaited()

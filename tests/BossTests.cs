@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 // Job 12: the boss's reaction to the lure, its run and free flight, and its destruction.
@@ -22,11 +21,7 @@ public class BossTests : GameTest
         controller.showRoutes = new[] { Route("Show", new Vector3(200, -5, 50), new Vector3(190, 30, 50), new Vector3(170, 30, 50), new Vector3(160, -5, 50)) };
         controller.attackRoutes = new[] { Route("Attack", new Vector3(40, -5, 0), new Vector3(30, 25, 0), new Vector3(-30, 25, 0), new Vector3(-40, -5, 0)) };
         bossEvent = ScriptableObject.CreateInstance<Valnolio.GameEvent>();
-        EventListener listener = Make("BossListener", default, null, false).AddComponent<EventListener>();
-        listener.listenTo = bossEvent;
-        listener.response = new UnityEvent();
-        listener.response.AddListener(controller.TriggerBossReaction);
-        listener.gameObject.SetActive(true);
+        Listen(bossEvent, controller.TriggerBossReaction);
         return controller;
     }
 

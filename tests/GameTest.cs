@@ -5,6 +5,7 @@ using System.Linq;
 using Crest;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -195,6 +196,17 @@ public abstract class GameTest : IDisposable
         dialog.dialog.voiceLines = "CaptainVoiceLines";
         captain.SetActive(true);
         return dialog;
+    }
+
+    // An EventListener in the scene that passes gameEvent on to heard.
+    protected static EventListener Listen(Valnolio.GameEvent gameEvent, UnityAction heard)
+    {
+        EventListener listener = Make("Listener", default, null, false).AddComponent<EventListener>();
+        listener.listenTo = gameEvent;
+        listener.response = new UnityEvent();
+        listener.response.AddListener(heard);
+        listener.gameObject.SetActive(true);
+        return listener;
     }
 
     // A GamDataCollector that only holds the game's data (its own Start and Update don't run).
