@@ -212,7 +212,7 @@ public class ShipTests : GameTest
             Host.Run(0.6f);
             Assert.Equal(bursts[level], Shots - before);
         }
-        Assert.InRange(gun.transform.eulerAngles.z, 224, 226);
+        Assert.InRange(gun.transform.rotation.eulerAngles.z, 224, 226);
     }
 
     [Fact]
@@ -437,7 +437,7 @@ public class ShipTests : GameTest
         Vector3 to = new Vector3(-15, 6, 0);
         Host.SetMousePosition(ScreenOf(to));
         Host.Step();
-        Assert.True(Vector3.Distance(to, part.transform.position) < 0.01f);
+        Near(to, part.transform.position);
         Host.SetMouseButton(0, false);
         Host.Run(0.05f);
         Assert.Null(data.drag);
