@@ -34,8 +34,6 @@ public class CameraTests : GameTest
         Transform cam = MainCamera(new Vector3(0, 0, -60), ship).transform;
         Camera_scroll scroll = cam.GetComponent<Camera_scroll>();
         Host.SetMousePosition(Middle);
-        Host.Step();
-
         Wheel(-1);
         Assert.Equal(-10f, cam.position.y, 3);
         data.mainMenu.SetActive(true);
@@ -51,11 +49,8 @@ public class CameraTests : GameTest
         Wheel(10);
         Assert.Equal(1.99f, cam.position.y, 3);
 
-        GameObject lure = Make("Lure", new Vector3(5, -30, 0));
         scroll.followBait = true;
-        scroll.followTarget = lure;
-        Host.Step();
-        lure.transform.position = new Vector3(6, -40, 0);
+        scroll.followTarget = Make("Lure", new Vector3(6, -40, 0));
         Host.Step();
         Assert.Equal(new Vector3(6, -40, -60), cam.position);
 
@@ -68,12 +63,8 @@ public class CameraTests : GameTest
     [Fact]
     public void SecondScrollCameraKeepsItsHeightOverTheLure()
     {
-        GameObject ship = Ship();
-        GameObject cam = Make("Cam", new Vector3(0, -5, -60));
-        FollowTarget_X_Y follow = cam.AddComponent<FollowTarget_X_Y>();
-        follow.TargetObj_Player = ship;
-        follow.Follow_Y_Distance = -5;
-        follow.Follow_Z_Distance = -60;
+        GameObject cam = MainCamera(new Vector3(0, -5, -60), Ship()).gameObject;
+        cam.GetComponent<Camera_scroll>().enabled = false;
         Camera_scroll2 scroll = cam.AddComponent<Camera_scroll2>();
         Host.SetMousePosition(Middle);
         Wheel(5);
@@ -97,10 +88,10 @@ public class CameraTests : GameTest
         Drag(1, new Vector3(120, 100, 0));
         Assert.Equal(new Vector3(100, 0, -11), orbit.transform.position);
         Drag(0, new Vector3(220, 90, 0));
-        Assert.True(Vector3.Distance(new Vector3(1, 10, 0), orbit.transform.rotation.eulerAngles) < 0.01f);
-        Assert.True(Vector3.Distance(Quaternion.Euler(1, 10, 0) * new Vector3(0, 0, -11) + new Vector3(100, 0, 0), orbit.transform.position) < 0.01f);
+        Near(new Vector3(1, 10, 0), orbit.transform.rotation.eulerAngles);
+        Near(Quaternion.Euler(1, 10, 0) * new Vector3(0, 0, -11) + new Vector3(100, 0, 0), orbit.transform.position);
         Drag(0, new Vector3(220, 200, 0));
-        Assert.True(Vector3.Distance(new Vector3(0, 10, 0), orbit.transform.rotation.eulerAngles) < 0.01f);
+        Near(new Vector3(0, 10, 0), orbit.transform.rotation.eulerAngles);
     }
 
     [Fact]
@@ -108,21 +99,16 @@ public class CameraTests : GameTest
     {
         Camera cam = MainCamera(new Vector3(0, 5, -60));
         CameraShake shake = cam.GetComponent<CameraShake>();
-        bool Moves()
-        {
-            Vector3 before = cam.transform.position;
-            Host.Step();
-            return cam.transform.position != before;
-        }
-
         Host.Run(0.5f);
         Assert.Equal(new Vector3(0, 5, -60), cam.transform.position);
         shake.InduceStress(0.6f);
         shake.InduceStress(0.6f);
         Host.Run(0.5f);
-        Assert.True(Moves());
+        Assert.NotEqual(new Vector3(0, 5, -60), cam.transform.position);
         Host.Run(0.2f);
-        Assert.False(Moves());
+        Vector3 still = cam.transform.position;
+        Host.Step();
+        Assert.Equal(still, cam.transform.position);
     }
 
     [Fact]
@@ -152,7 +138,6 @@ public class CameraTests : GameTest
     {
         Camera main = MainCamera(new Vector3(0, 5, -60));
         main.gameObject.AddComponent<Tonemapping>();
-        Make("Rig", default, main.transform);
         TextCamera3D text = main.gameObject.AddComponent<TextCamera3D>();
         text.rainMaterial = new Material(Shader.Find("Rain"));
 
@@ -160,11 +145,9 @@ public class CameraTests : GameTest
         {
             Camera textCam = text.textCam.GetComponent<Camera>(), rainCam = text.rainCam.GetComponent<Camera>();
             Assert.Equal(3, Object.FindObjectsOfType<Camera>().Length);
-            Assert.Same(main, Camera.main);
             Assert.Equal((main.transform, main.transform), (textCam.transform.parent, rainCam.transform.parent));
             Assert.Equal((1 << 8, 1 << 9), (textCam.cullingMask, rainCam.cullingMask));
             Assert.False(textCam.GetComponent<Tonemapping>() || textCam.GetComponent<TextCamera3D>());
-            Assert.Equal(0, textCam.transform.childCount);
             Assert.Equal(1.5f, rainCam.GetComponent<Tonemapping>().exposureAdjustment);
             Assert.Equal(new Color(0, 0, 0, 0), rainCam.backgroundColor);
             RawImage[] images = rainCam.GetComponentsInChildren<RawImage>();

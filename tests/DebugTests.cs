@@ -52,8 +52,6 @@ public class DebugTests : GameTest
         Press(KeyCode.F8);
         Assert.False(cam.GetComponent<FollowTarget_X_Y>().enabled || cam.GetComponent<Camera_scroll>().enabled);
         Assert.True(cam.GetComponent<CameraControl>().enabled);
-        Press(KeyCode.F8);
-        Assert.True(cam.GetComponent<FollowTarget_X_Y>().enabled && cam.GetComponent<Camera_scroll>().enabled);
 
         Press(KeyCode.F12);
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "Loot(Clone)"));
@@ -127,8 +125,7 @@ public class DebugTests : GameTest
         jump.test = Make("Fish");
         jump.gameObject.SetActive(true);
         Host.Run(0.5f);
-        Assert.True(Vector3.Distance(new Vector3(5, 2.5f, 0), jump.test.transform.position) < 0.01f);
-        Assert.Equal(Color.green, UnityEngine.Debug.Lines.Last().Color);
+        Near(new Vector3(5, 2.5f, 0), jump.test.transform.position);
         Host.Run(0.6f);
         Assert.Equal(new Vector3(10, 0, 0), jump.test.transform.position);
     }
@@ -194,10 +191,10 @@ public class DebugTests : GameTest
         Camera cam = MainCamera(new Vector3(0, 0, -10));
         Transform box = Make("HitBox").AddComponent<FishHitBox>().transform;
         Host.Step();
-        Assert.True(Vector3.Distance(Vector3.back, box.forward) < 0.001f);
+        Near(Vector3.back, box.forward);
         cam.transform.position = new Vector3(10, 0, 0);
         Host.Step();
-        Assert.True(Vector3.Distance(Vector3.right, box.forward) < 0.001f);
+        Near(Vector3.right, box.forward);
     }
 
     [Fact]

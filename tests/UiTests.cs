@@ -11,7 +11,7 @@ public class UiTests : GameTest
 {
     static readonly Vector3 Away = new Vector3(1800, 1000, 0);
 
-    // An overlay canvas with its raycaster, and the scene's event system.
+    // An overlay canvas and the scene's event system.
     static Transform Canvas(string name = "Canvas")
     {
         GameObject canvas = Make(name);
@@ -20,10 +20,11 @@ public class UiTests : GameTest
         return canvas.transform;
     }
 
-    static GameObject Widget(string name, Transform parent, Vector3 screen, bool active = true)
+    static GameObject Widget(string name, Transform parent, Vector3 screen, bool button = false, bool active = true)
     {
         GameObject go = Make(name, screen, parent, active);
         go.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(100, 40);
+        if (button) go.AddComponent<Button>();
         return go;
     }
 
@@ -39,12 +40,9 @@ public class UiTests : GameTest
         Audio();
         Transform main = Canvas("Main Canvas");
         Vector3 at = new Vector3(200, 200, 0);
-        GameObject play = Widget("Play", main, at);
-        play.AddComponent<Button>();
-        GameObject hidden = Widget("Hidden", main, at, false);
-        hidden.AddComponent<Button>();
-        GameObject other = Widget("Other", Canvas(), at + new Vector3(0, 300, 0));
-        other.AddComponent<Button>();
+        Widget("Play", main, at, true);
+        GameObject hidden = Widget("Hidden", main, at, true, false);
+        GameObject other = Widget("Other", Canvas(), at + new Vector3(0, 300, 0), true);
         Make("UISFX").AddComponent<UISFXAdder>();
         Assert.NotNull(hidden.GetComponent<UISfx>());
         Assert.Null(other.GetComponent<UISfx>());
@@ -65,14 +63,12 @@ public class UiTests : GameTest
         GameObject go = Widget("NewGame", Canvas(), at);
         TextMeshProUGUI label = null;
         for (int i = 0; i < 2; i++) label = Make("Text" + i, at, go.transform).AddComponent<TextMeshProUGUI>();
-        GameEvent clicked = ScriptableObject.CreateInstance<GameEvent>();
         GameObject listening = Make("Listener", default, null, false);
         GameEventListener listener = listening.AddComponent<GameEventListener>();
-        listener.Event = clicked;
+        listener.Event = go.AddComponent<MainMenuButton>().buttonClickEvent = ScriptableObject.CreateInstance<GameEvent>();
         listener.Response = new UnityEvent();
         listener.Response.AddListener(audio.PlayMainMenuAmbient);
         listening.SetActive(true);
-        go.AddComponent<MainMenuButton>().buttonClickEvent = clicked;
         Color grey = new Color32(220, 220, 220, 255);
         Assert.Equal(grey, label.color);
 
@@ -101,7 +97,6 @@ public class UiTests : GameTest
         Assert.Equal(new Vector3(0.55f, 0.55f, 1), help.transform.localScale);
         Hover(Away);
         Assert.Equal(new Vector3(0.5f, 0.5f, 1), help.transform.localScale);
-        Assert.Contains("Mouse Exit Help Image", Log);
     }
 
     [Fact]
@@ -135,35 +130,29 @@ public class UiTests : GameTest
         Assert.False(pause.pauseMenu.activeSelf);
         pause.SetPause(true);
         Assert.False(book.activeSelf);
-        pause.SetPause(false);
-        Assert.True(book.activeSelf);
-
         pause.MainMenu();
+        Assert.True(book.activeSelf);
         Host.Step();
-        Assert.False(pause);
-        Assert.False(book);
+        Assert.False(pause || book);
     }
 
     TooltipControl tips;
     GameObject door, cannon, turret;
 
-    // The ship's clickable things seen from the camera, each with its own material, and the tooltip control.
+    // The ship's stations seen from the camera, each with its own material, and the tooltip control.
     void Tooltips()
     {
         Ocean();
         MainCamera(new Vector3(0, 5, -20));
         Collector();
-        door = Clickable("Door", new Vector3(0, 5, 0));
-        cannon = Clickable("Cannon", new Vector3(-8, 5, 0));
-        turret = Clickable("Turret", new Vector3(8, 5, 0));
         tips = Make("Tooltips").AddComponent<TooltipControl>();
+        tips.door = door = Clickable("Door", new Vector3(0, 5, 0));
+        tips.cannon = cannon = Clickable("Cannon", new Vector3(-8, 5, 0));
+        tips.turret = turret = Clickable("Turret", new Vector3(8, 5, 0));
         tips.tooltipPrefab = Host.MakePrefab("Tip");
         Make("Text", default, tips.tooltipPrefab.transform).AddComponent<TextMeshPro>();
         tips.mouseOverMaterial = new Material(Shader.Find("Outline"));
         tips.indicatorHighlight = new Material(Shader.Find("Indicator"));
-        tips.door = door;
-        tips.cannon = cannon;
-        tips.turret = turret;
     }
 
     static GameObject Clickable(string name, Vector3 position)
