@@ -39,6 +39,8 @@ namespace UnityEngine {
         public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
         public static bool GetKey(string name) => GetKey(Key(name));
+        public static bool GetKeyDown(string name) => GetKeyDown(Key(name));
+        public static bool GetKeyUp(string name) => GetKeyUp(Key(name));
 
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);

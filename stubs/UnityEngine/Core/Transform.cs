@@ -26,6 +26,7 @@ namespace UnityEngine {
             get => parentRaw == null ? m_Rot : parentRaw.rotation * m_Rot;
             set => m_Rot = parentRaw == null ? value : Quaternion.Inverse(parentRaw.rotation) * value;
         }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentRaw == null ? m_Scale : Vector3.Scale(parentRaw.lossyScale, m_Scale);
 
         public Vector3 forward => rotation * Vector3.forward;
