@@ -150,6 +150,9 @@ public class CrewTests : GameTest
         Assert.True(mary.GetComponent<Animator>().GetBool("IsInteracting"));
         Assert.True(spawner.crewMember[1].inUse);
         Assert.False(spawner.awailability[0]);
+        Assert.False(captain.transform.GetChild(4).gameObject.activeSelf || captain.command);
+        Assert.Contains(BubbleText(mary.gameObject), Lines(mary.dialog.TAKEORDER));
+        Assert.Contains("event:/VOICE/Crew/Crew_TAKEORDER", Sounds("oneshot"));
         Host.Step();
         Assert.True(marker.activeSelf);
     }
@@ -163,7 +166,8 @@ public class CrewTests : GameTest
         Crew ann = SendTo(0, 1);
         Assert.Contains(BubbleText(captain.gameObject), Lines(captain.dialog.ORDERTALK));
         Assert.Equal("They're getting bigger, Captain. Much bigger.", BubbleText(ann.gameObject));
-        Assert.True(CrewDialogs.instance.actDialog);
+        Assert.True(CrewDialogs.instance.actDialog && ann.transform.GetChild(4).gameObject.activeSelf);
+        Assert.Contains("event:/VOICE/Crew/Crew_ACT2", Sounds("oneshot"));
 
         Until(() => ann == null);
         Assert.True(spawner.crewMember[0].isQuestioned);
@@ -336,24 +340,6 @@ public class CrewTests : GameTest
     }
 
     [Fact]
-    public void CaptainOrderShowsItsLineThenTheSailorTakesTheOrder()
-    {
-        CrewScene("Ann Bonny");
-        Host.Step();
-        Crew ann = SendTo(0, 0);
-        Host.Sounds.Clear();
-        captain.OrderTo(2);
-        Assert.Contains(BubbleText(captain.gameObject), new[] { "To the cannon!", "Load the cannon and wait for my word." });
-        Assert.Equal(new[] { "event:/VOICE/Captain/Captain_ORDERCANNON" }, Sounds("oneshot"));
-        Host.Step();
-        Assert.False(captain.transform.GetChild(4).gameObject.activeSelf);
-        Assert.True(ann.transform.GetChild(4).gameObject.activeSelf);
-        Assert.Contains(BubbleText(ann.gameObject), new[] { "Aye, Captain!", "On my way!" });
-        Assert.Contains("event:/VOICE/Crew/Crew_TAKEORDER", Sounds("oneshot"));
-        Assert.False(captain.command);
-    }
-
-    [Fact]
     public void TheCrewCallsOutOnceEachTimeAGroupJumps()
     {
         CrewScene("Ann Bonny");
@@ -362,7 +348,7 @@ public class CrewTests : GameTest
         FishGroup.groupsInAir.Add(new FishGroup());
         Host.Step();
         Assert.Contains(BubbleText(ann.gameObject), gunLines);
-        Host.Run(1);
+        Host.Run(3);
         Assert.Single(Sounds("oneshot"), s => s == "event:/VOICE/Crew/Crew_GUN");
         FishGroup.groupsInAir.Clear();
         Host.Step();
@@ -385,6 +371,7 @@ public class CrewTests : GameTest
         Press(KeyCode.S);
         Assert.Contains(BubbleText(ann.gameObject), gunLines);
         Assert.Contains("event:/VOICE/Crew/Crew_GUN", Sounds("oneshot"));
+        Host.Run(3);
         Press(KeyCode.I);
         Assert.Contains(BubbleText(ann.gameObject), Lines(ann.dialog.IDLE));
         Assert.Contains("event:/VOICE/Crew/Crew_IDLE", Sounds("oneshot"));

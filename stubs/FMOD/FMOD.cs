@@ -1,6 +1,7 @@
 // Stand-in for the FMOD for Unity audio package (FMOD, FMOD.Studio, FMODUnity; it can't be had here):
 // no banks are loaded and nothing sounds. Every start, stop and one-shot is recorded in order with its
-// path and volume through Host.Record, for the host to read from Host.Sounds.
+// path and volume through Host.Record, for the host to read from Host.Sounds. Every event is a plain
+// 2000 ms long, so a voiced line stays up while it would play.
 using UnityEngine;
 
 namespace FMOD
@@ -44,9 +45,9 @@ namespace FMOD.Studio
 
     public partial struct EventDescription
     {
-        // No banks are loaded, so every event is 0 ms long.
+        // No banks are loaded, so every event has the same plain length.
         public RESULT getLength(out int length) {
-            length = 0;
+            length = 2000;
             return RESULT.OK;
         }
     }
