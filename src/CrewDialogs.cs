@@ -72,18 +72,21 @@ public class CrewDialogs : MonoBehaviour
                 }
             }
 
-            int i = UnityEngine.Random.Range(0, crewMembers.Count);
+            if (crewMembers.Count > 0)
+            {
+                int i = UnityEngine.Random.Range(0, crewMembers.Count);
         
-            talkingMember = crewMembers[i];
-            talkingMemberScript = talkingMember.GetComponent<Crew>();
+                talkingMember = crewMembers[i];
+                talkingMemberScript = talkingMember.GetComponent<Crew>();
 
-            string dialogText = talkingMemberScript.dialog.GUN[UnityEngine.Random.Range(0, talkingMemberScript.dialog.GUN.Count)];
+                string dialogText = talkingMemberScript.dialog.GUN[UnityEngine.Random.Range(0, talkingMemberScript.dialog.GUN.Count)];
         
-            audioClip = getAudio(dialogText, talkingMember.name)[1];
-            talkingMember.transform.GetChild(4).gameObject.SetActive(true);
-            AudioManager.instance?.PlayOneShot(gameObject, getAudio(dialogText, talkingMember.name)[1]);
-            talkingMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text =
-                (getAudio(dialogText, talkingMember.name)[0]);
+                audioClip = getAudio(dialogText, talkingMember.name)[1];
+                talkingMember.transform.GetChild(4).gameObject.SetActive(true);
+                AudioManager.instance?.PlayOneShot(gameObject, getAudio(dialogText, talkingMember.name)[1]);
+                talkingMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text =
+                    (getAudio(dialogText, talkingMember.name)[0]);
+            }
             
             sayShoot = false;
         }
@@ -122,18 +125,21 @@ public class CrewDialogs : MonoBehaviour
                 }
             }
 
-            int i = UnityEngine.Random.Range(0, crewMembers.Count);
+            if (crewMembers.Count > 0)
+            {
+                int i = UnityEngine.Random.Range(0, crewMembers.Count);
         
-            talkingMember = crewMembers[i];
-            talkingMemberScript = talkingMember.GetComponent<Crew>();
+                talkingMember = crewMembers[i];
+                talkingMemberScript = talkingMember.GetComponent<Crew>();
 
-            string dialogText = talkingMemberScript.dialog.IDLE[UnityEngine.Random.Range(0, talkingMemberScript.dialog.IDLE.Count)];
+                string dialogText = talkingMemberScript.dialog.IDLE[UnityEngine.Random.Range(0, talkingMemberScript.dialog.IDLE.Count)];
         
-            audioClip = getAudio(dialogText, talkingMember.name)[1];
-            talkingMember.transform.GetChild(4).gameObject.SetActive(true);
-            AudioManager.instance?.PlayOneShot(gameObject, getAudio(dialogText, talkingMember.name)[1]);
-            talkingMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text =
-                (getAudio(dialogText, talkingMember.name)[0]);
+                audioClip = getAudio(dialogText, talkingMember.name)[1];
+                talkingMember.transform.GetChild(4).gameObject.SetActive(true);
+                AudioManager.instance?.PlayOneShot(gameObject, getAudio(dialogText, talkingMember.name)[1]);
+                talkingMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text =
+                    (getAudio(dialogText, talkingMember.name)[0]);
+            }
             
         }
 

@@ -134,13 +134,13 @@ public class Man_SpawnControl : MonoBehaviour
         if (GamDataCollector.instance.cannonRepair == true) minusCount = 0;
         else if (GamDataCollector.instance.cannonRepair == false) minusCount = 1;
 
+        if (isEveryoneDed() == true)
+        {
+            GamDataCollector.instance.LoseGame();
+        }
+
         if (state == 0)
         {
-            if (isEveryoneDed() == true)
-            {
-                GamDataCollector.instance.LoseGame();
-            }
-
             for (int k = 0; k < awailability.Count - minusCount; k++)
             {
                 if (awailability[k] == true)
@@ -164,6 +164,7 @@ public class Man_SpawnControl : MonoBehaviour
                             CaptainDialog.instance.OrderName(selectedCrewMember.name.Split(' ')[0]);
 
                             state = 6;
+                            return;
                         }
                     }
                 }

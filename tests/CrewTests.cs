@@ -178,17 +178,19 @@ public class CrewTests : GameTest
     [Fact]
     public void ClickingASailorOnHisSpotRecallsHimOrARightClickCancels()
     {
-        CrewScene("Ann Bonny");
+        CrewScene("Ann Bonny", "Mary Read");
         Host.Step();
         Crew ann = SendTo(0, 0);
+        SendTo(1, 1);
+        Host.Sounds.Clear();
         Click(ScreenOf(ann.transform.position));
         Assert.Equal("Ann!", BubbleText(captain.gameObject));
-        Assert.Contains("event:/VOICE/Captain/Captain_ORDERNAME_Ann", Sounds("oneshot"));
+        Assert.Single(Sounds("oneshot"), s => s == "event:/VOICE/Captain/Captain_ORDERNAME_Ann");
         Assert.Equal(Color.red, Emission(marker));
         Vector3 at = ann.transform.position;
         Click(Vector3.zero, 1);
         Assert.Equal("Nevermind", BubbleText(captain.gameObject));
-        Assert.Equal(Color.green, Emission(marker));
+        Assert.False(marker.activeSelf);
         Assert.Equal(at, ann.transform.position);
 
         Click(ScreenOf(ann.transform.position));
@@ -323,9 +325,6 @@ public class CrewTests : GameTest
         Assert.False(spawner.crewMember[0].alive || spawner.crewMember[0].inUse);
         Assert.True(spawner.awailability[0]);
         Assert.Contains("event:/SFX/Environment/OceanStorm01", Sounds("start"));
-
-        Click(ScreenOf(marker.transform.position));
-        book.GetComponent<BookGenerator>().GoBack();
         Host.Run(0.1f);
         Assert.NotNull(GameObject.Find("CrewSpawner"));
 
@@ -333,8 +332,6 @@ public class CrewTests : GameTest
         Assert.Contains(BubbleText(captain.gameObject), Lines(captain.dialog.DEATH));
         Host.Step();
         Assert.True(mary == null);
-        Click(ScreenOf(marker.transform.position));
-        book.GetComponent<BookGenerator>().GoBack();
         Host.Run(0.1f);
         Assert.Null(GameObject.Find("CrewSpawner"));
     }
@@ -343,7 +340,10 @@ public class CrewTests : GameTest
     public void TheCrewCallsOutOnceEachTimeAGroupJumps()
     {
         CrewScene("Ann Bonny");
+        FishGroup.groupsInAir.Add(new FishGroup());
         Host.Step();
+        Assert.Empty(Sounds("oneshot"));
+        FishGroup.groupsInAir.Clear();
         Crew ann = SendTo(0, 0);
         FishGroup.groupsInAir.Add(new FishGroup());
         Host.Step();
