@@ -25,6 +25,7 @@ public class GameMaster : MonoBehaviour {
 	public EventList eventList;
 	void             Awake() {
 		instance = this;
+		FishGroup.groupsInAir.Clear();
 	}
 
 	void OnDrawGizmos() {

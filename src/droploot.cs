@@ -33,7 +33,7 @@ public class droploot : MonoBehaviour
 
     private void Update()
     {
-        if (allChildren.Length == 0 && fishParts.Count == 0)
+        if (HP <= 0 && fishParts.Count == 0)
         {
             Destroy(gameObject);
         }
@@ -79,6 +79,7 @@ public class droploot : MonoBehaviour
             
             foreach (Rigidbody child in allChildren)
             {
+                if (child == fish) continue;
                 child.velocity = fish.velocity;
                 child.transform.parent = null;
                 fishParts.Add(child);

@@ -160,22 +160,31 @@ public class BaitTests : GameTest
     }
 
     [Fact]
-    public void AJumpEndsWhenItsLastFishInTheAirDies()
+    public void AJumpEndsWhenItsLastFishInTheAirDiesAlsoAfterAReloadInMidJump()
     {
-        Bait bait = BaitAt(new Vector3(20, -10, 0));
-        Fish fish = Shoal(10, new Vector3(20, -10, 0))[0];
-        fish.GetComponent<droploot>().explodeEffect = Host.MakePrefab("Boom");
-        var heard = new List<string>();
-        Listen(GameMaster.instance.eventList.jumpStart, () => heard.Add("start"));
-        Listen(GameMaster.instance.eventList.jumpEnd, () => heard.Add("end"));
-        Host.Step();
-        bait.destroyBait();
-        for (int frame = 0; frame < 60 * 20 && heard.Count == 0; frame++) Host.Step();
+        for (int scene = 0; scene < 2; scene++)
+        {
+            Bait bait = BaitAt(new Vector3(20, -10, 0));
+            Fish fish = Shoal(10, new Vector3(20, -10, 0))[0];
+            fish.GetComponent<droploot>().explodeEffect = Host.MakePrefab("Boom");
+            var heard = new List<string>();
+            Listen(GameMaster.instance.eventList.jumpStart, () => heard.Add("start"));
+            Listen(GameMaster.instance.eventList.jumpEnd, () => heard.Add("end"));
+            Host.Step();
+            bait.destroyBait();
+            for (int frame = 0; frame < 60 * 20 && heard.Count == 0; frame++) Host.Step();
+            if (scene == 0)
+            {
+                GamDataCollector.instance.LoseGame();
+                Host.Step();
+                continue;
+            }
 
-        fish.GetComponent<droploot>().hitTheFish(1000);
-        Host.Run(0.25f);
-        Assert.True(fish.OnBezier && !fish.InWater);
-        Assert.Equal(new[] { "start", "end" }, heard);
+            fish.GetComponent<droploot>().hitTheFish(1000);
+            Host.Run(0.25f);
+            Assert.True(fish.OnBezier && !fish.InWater);
+            Assert.Equal(new[] { "start", "end" }, heard);
+        }
     }
 
     [Fact]

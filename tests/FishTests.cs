@@ -140,7 +140,7 @@ public class FishTests : GameTest
         Assert.NotEqual(camAt, cam.transform.position);
 
         Host.Run(4);
-        Assert.True(body == null);
+        Assert.True(body == null && fish == null);
         Assert.Null(GameObject.Find("Boom(Clone)"));
     }
 
