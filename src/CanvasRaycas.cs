@@ -32,12 +32,12 @@ public class CanvasRaycas : MonoBehaviour {
             if (go[i].GetComponent<Blueprint>() != null) {
                 if (go[i].gameObject.name.Contains("EngineRepair") || go[i].gameObject.name.Contains("CannonRepair") || go[i].gameObject.name.Contains("LightRepair")) {
                     go[i].gameObject.SetActive(false);
-                } else if (go[i].name.Contains("CanvasUnselected") && !startUpgrade) {
-                    selected = go[i].gameObject;
-                    Debug.Log(selected.transform.parent);
-                    selected.SetActive(false);
-                    startUpgrade = true;
                 }
+            } else if (go[i].name.Contains("CanvasUnselected") && !startUpgrade) {
+                selected = go[i].gameObject;
+                Debug.Log(selected.transform.parent);
+                selected.SetActive(false);
+                startUpgrade = true;
             }
         }
     }

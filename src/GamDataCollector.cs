@@ -96,7 +96,7 @@ public class GamDataCollector : MonoBehaviour
     {
         canDropLoot = true;
         cannonRepair = false;
-        crafting = true;
+        crafting = false;
         gunType = 1;
         pingerType = 1;
         GameObject[] abc = GameObject.FindObjectsOfType<GameObject>();

@@ -145,12 +145,8 @@ public class ShipTests : GameTest
         return image;
     }
 
-    // Two right clicks: crafting off, then on with the upgrade canvas shown.
-    static void OpenCrafting()
-    {
-        Click(Centre, 1);
-        Click(Centre, 1);
-    }
+    // A right click: crafting on, with the upgrade canvas shown.
+    static void OpenCrafting() => Click(Centre, 1);
 
     static void Fill(Blueprint b)
     {
@@ -180,6 +176,7 @@ public class ShipTests : GameTest
         Assert.Equal(arrived, lure.transform.position);
         Assert.InRange(arrived.y, 3.5f, 4.01f);
 
+        OpenCrafting();
         Click(ScreenOf(arrived));
         Camera_scroll scroll = Camera.main.GetComponent<Camera_scroll>();
         Assert.NotNull(GameObject.Find("LureBomb(Clone)"));
@@ -295,7 +292,6 @@ public class ShipTests : GameTest
     {
         ShipScene();
         OpenCrafting();
-        Click(bp.transform.position);
         GameObject sea = Box("Sea", new Vector3(0, -50, 0), new Vector3(400, 100, 400));
         sea.tag = "water";
         sea.GetComponent<BoxCollider>().isTrigger = true;
@@ -420,13 +416,11 @@ public class ShipTests : GameTest
     public void RightClickTogglesCraftingAndLootIsDraggedOnTheCanvasPlane()
     {
         ShipScene();
-        Camera_scroll scroll = Camera.main.GetComponent<Camera_scroll>();
         Click(Centre, 1);
-        Assert.False(canvas.gameObject.activeSelf || scroll.dontFmove);
-        Assert.True(turret.dragItem && big.dragItem);
+        Assert.True(canvas.gameObject.activeSelf && turret.dragItem && big.dragItem);
         Click(Centre, 1);
-        Assert.True(canvas.gameObject.activeSelf && scroll.dontFmove);
-        Assert.False(turret.dragItem || big.dragItem);
+        Assert.False(canvas.gameObject.activeSelf || turret.dragItem || big.dragItem);
+        OpenCrafting();
 
         GameObject part = Box("loot1", new Vector3(-20, 0, 0), Vector3.one);
         part.tag = "loot";
@@ -448,8 +442,7 @@ public class ShipTests : GameTest
         Host.Run(1);
         lure.GetComponent<Bait>().destroyBait();
         Host.Step();
-        Assert.False(canvas.gameObject.activeSelf || scroll.dontFmove);
-        Assert.True(turret.dragItem && big.dragItem);
+        Assert.False(canvas.gameObject.activeSelf || turret.dragItem || big.dragItem);
     }
 
     [Fact]
