@@ -21,7 +21,7 @@ public class CameraShake : MonoBehaviour
         shakeRot = this.transform.localRotation;
     }
 
-    void Update()
+    void LateUpdate()
     {
         // Squaring makes shake fade faster than trauma: trauma 0.5 gives 0.25.
         float shake = Mathf.Pow(trauma, traumaExponent);

@@ -7,8 +7,8 @@ public class FollowTarget_X_Y : MonoBehaviour
     public float Follow_Y_Distance;
     public float Follow_Z_Distance;
 
-    // After the target has moved this frame, keep the camera at the target plus the distances
-    void LateUpdate()
+    // Keep the camera at the target plus the distances; CameraShake adds its offset later in the frame
+    void Update()
     {
         transform.position = TargetObj_Player.transform.position + new Vector3(Follow_X_Distance, Follow_Y_Distance, Follow_Z_Distance);
     }

@@ -87,6 +87,11 @@ public class GamDataCollector : MonoBehaviour
         cannonRepair = data.cannonRepair;
         Man_SpawnControl.instance.crewMember = data.crewMember;
         Camera.main.transform.position = camPos;
+        FollowTarget_X_Y follow = Camera.main.GetComponent<FollowTarget_X_Y>();
+        Vector3 distance = camPos - follow.TargetObj_Player.transform.position;
+        follow.Follow_X_Distance = distance.x;
+        follow.Follow_Y_Distance = distance.y;
+        follow.Follow_Z_Distance = distance.z;
     }
     private void Awake()
     {

@@ -52,20 +52,20 @@ public class TextCamera3D : MonoBehaviour
 
         // Removing this script from the clone stops the clone from building helper cameras of its
         // own.
-        Destroy(textCam.GetComponent<TextCamera3D>());
-        Destroy(textCam.GetComponent<RenderWireFrame>()); //Remove this script from the new Cam (avoid infinite loop).
-        Destroy(textCam.GetComponent<OceanDebugGUI>()); //Remove unneese scripts
-        Destroy(textCam.GetComponent<Sleeper>());
-        Destroy(textCam.GetComponent<VolumetricLightRenderer>());
-        Destroy(textCam.GetComponent<Camera_scroll>());
-        Destroy(textCam.GetComponent<Camera_scroll2>());
-        Destroy(textCam.GetComponent<FollowTarget_X_Y>());
-        Destroy(textCam.GetComponent<GlobalShaderVariables>());
-        Destroy(textCam.GetComponent<CameraShake>());
-        Destroy(textCam.GetComponent<CameraUnderAction>());
-        Destroy(textCam.GetComponent<Yangrc.VolumeCloud.VolumeCloudRenderer>()); 
-        Destroy(textCam.GetComponent<FilterChanger>());
-        Destroy(textCam.GetComponent<FilterChanger>());
+        DestroyImmediate(textCam.GetComponent<TextCamera3D>());
+        DestroyImmediate(textCam.GetComponent<RenderWireFrame>()); //Remove this script from the new Cam (avoid infinite loop).
+        DestroyImmediate(textCam.GetComponent<OceanDebugGUI>()); //Remove unneese scripts
+        DestroyImmediate(textCam.GetComponent<Sleeper>());
+        DestroyImmediate(textCam.GetComponent<VolumetricLightRenderer>());
+        DestroyImmediate(textCam.GetComponent<Camera_scroll>());
+        DestroyImmediate(textCam.GetComponent<Camera_scroll2>());
+        DestroyImmediate(textCam.GetComponent<FollowTarget_X_Y>());
+        DestroyImmediate(textCam.GetComponent<GlobalShaderVariables>());
+        DestroyImmediate(textCam.GetComponent<CameraShake>());
+        DestroyImmediate(textCam.GetComponent<CameraUnderAction>());
+        DestroyImmediate(textCam.GetComponent<Yangrc.VolumeCloud.VolumeCloudRenderer>()); 
+        DestroyImmediate(textCam.GetComponent<FilterChanger>());
+        DestroyImmediate(textCam.GetComponent<FilterChanger>());
 
         foreach (Transform child in textCam.transform)
         {
@@ -124,7 +124,6 @@ public class TextCamera3D : MonoBehaviour
         rainCam = Instantiate(textCam, this.transform.position, Quaternion.identity);
         rainCam.GetComponent<UnityStandardAssets.ImageEffects.PostEffectsBase>().enabled = true;
         rainCam.name = "RainCamera";
-        Destroy(rainCam.GetComponent<TextCamera3D>());
         rainCam.tag = "Untagged"; //disable camera follow movement.
 
         // The canvas was under textCam when it was cloned, so this loop also removes the duplicate
@@ -208,20 +207,20 @@ public class TextCamera3D : MonoBehaviour
             textCam.name = "TextCamera3D";
             textCam.tag = "Untagged"; //disable camera follow movement.
 
-            Destroy(textCam.GetComponent<TextCamera3D>());
-            Destroy(textCam.GetComponent<RenderWireFrame>()); //Remove this script from the new Cam (avoid infinite loop).
-            Destroy(textCam.GetComponent<OceanDebugGUI>()); //Remove unneese scripts
-            Destroy(textCam.GetComponent<Sleeper>());
-            Destroy(textCam.GetComponent<VolumetricLightRenderer>());
-            Destroy(textCam.GetComponent<Camera_scroll>());
-            Destroy(textCam.GetComponent<Camera_scroll2>());
-            Destroy(textCam.GetComponent<FollowTarget_X_Y>());
-            Destroy(textCam.GetComponent<GlobalShaderVariables>());
-            Destroy(textCam.GetComponent<CameraShake>());
-            Destroy(textCam.GetComponent<CameraUnderAction>());
-            Destroy(textCam.GetComponent<Yangrc.VolumeCloud.VolumeCloudRenderer>());
-            Destroy(textCam.GetComponent<FilterChanger>());
-            Destroy(textCam.GetComponent<FilterChanger>());
+            DestroyImmediate(textCam.GetComponent<TextCamera3D>());
+            DestroyImmediate(textCam.GetComponent<RenderWireFrame>()); //Remove this script from the new Cam (avoid infinite loop).
+            DestroyImmediate(textCam.GetComponent<OceanDebugGUI>()); //Remove unneese scripts
+            DestroyImmediate(textCam.GetComponent<Sleeper>());
+            DestroyImmediate(textCam.GetComponent<VolumetricLightRenderer>());
+            DestroyImmediate(textCam.GetComponent<Camera_scroll>());
+            DestroyImmediate(textCam.GetComponent<Camera_scroll2>());
+            DestroyImmediate(textCam.GetComponent<FollowTarget_X_Y>());
+            DestroyImmediate(textCam.GetComponent<GlobalShaderVariables>());
+            DestroyImmediate(textCam.GetComponent<CameraShake>());
+            DestroyImmediate(textCam.GetComponent<CameraUnderAction>());
+            DestroyImmediate(textCam.GetComponent<Yangrc.VolumeCloud.VolumeCloudRenderer>());
+            DestroyImmediate(textCam.GetComponent<FilterChanger>());
+            DestroyImmediate(textCam.GetComponent<FilterChanger>());
 
 
 
@@ -283,7 +282,6 @@ public class TextCamera3D : MonoBehaviour
             rainCam = Instantiate(textCam, this.transform.position, Quaternion.identity);
             rainCam.GetComponent<UnityStandardAssets.ImageEffects.PostEffectsBase>().enabled = true;
             rainCam.name = "RainCamera";
-            Destroy(rainCam.GetComponent<TextCamera3D>());
             rainCam.tag = "Untagged"; //disable camera follow movement.
 
             foreach (Transform child in rainCam.transform)

@@ -68,6 +68,7 @@ public class CameraTests : GameTest
         Camera_scroll2 scroll = cam.AddComponent<Camera_scroll2>();
         Host.SetMousePosition(Middle);
         Wheel(5);
+        Host.Step();
         Assert.Equal(1.99f, cam.transform.position.y, 3);
 
         scroll.followBait = true;
@@ -97,18 +98,19 @@ public class CameraTests : GameTest
     [Fact]
     public void ShakeMovesTheCameraUntilTheCappedStressFades()
     {
-        Camera cam = MainCamera(new Vector3(0, 5, -60));
+        Vector3 at = new Vector3(0, 1, -60);
+        Camera cam = MainCamera(at, Ship());
+        Collector();
+        Host.SetMousePosition(Middle);
         CameraShake shake = cam.GetComponent<CameraShake>();
         Host.Run(0.5f);
-        Assert.Equal(new Vector3(0, 5, -60), cam.transform.position);
+        Assert.Equal(at, cam.transform.position);
         shake.InduceStress(0.6f);
         shake.InduceStress(0.6f);
         Host.Run(0.5f);
-        Assert.NotEqual(new Vector3(0, 5, -60), cam.transform.position);
+        Assert.NotEqual(at, cam.transform.position);
         Host.Run(0.2f);
-        Vector3 still = cam.transform.position;
-        Host.Step();
-        Assert.Equal(still, cam.transform.position);
+        Assert.Equal(at, cam.transform.position);
     }
 
     [Fact]
@@ -147,7 +149,7 @@ public class CameraTests : GameTest
             Assert.Equal(3, Object.FindObjectsOfType<Camera>().Length);
             Assert.Equal((main.transform, main.transform), (textCam.transform.parent, rainCam.transform.parent));
             Assert.Equal((1 << 8, 1 << 9), (textCam.cullingMask, rainCam.cullingMask));
-            Assert.False(textCam.GetComponent<Tonemapping>() || textCam.GetComponent<TextCamera3D>());
+            Assert.False(textCam.GetComponent<Tonemapping>() || textCam.GetComponent<TextCamera3D>() || rainCam.GetComponent<CameraShake>());
             Assert.Equal(1.5f, rainCam.GetComponent<Tonemapping>().exposureAdjustment);
             Assert.Equal(new Color(0, 0, 0, 0), rainCam.backgroundColor);
             RawImage[] images = rainCam.GetComponentsInChildren<RawImage>();

@@ -91,11 +91,11 @@ public abstract class GameTest : IDisposable
         cam.AddComponent<FilterChanger>();
         if (follow != null)
         {
+            cam.AddComponent<Camera_scroll>();
             FollowTarget_X_Y target = cam.AddComponent<FollowTarget_X_Y>();
             target.TargetObj_Player = follow;
             target.Follow_Y_Distance = position.y - follow.transform.position.y;
             target.Follow_Z_Distance = position.z - follow.transform.position.z;
-            cam.AddComponent<Camera_scroll>();
         }
         return cam.AddComponent<Camera>();
     }

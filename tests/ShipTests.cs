@@ -490,7 +490,8 @@ public class ShipTests : GameTest
     public void CheatF5SavesAndF6LoadsTheGameData()
     {
         GamDataCollector saved = Collector();
-        Camera cam = MainCamera(new Vector3(1, 2, -30));
+        Camera cam = MainCamera(new Vector3(0, 1, -30), Ship());
+        Host.SetMousePosition(Centre);
         Man_SpawnControl men = Make("CrewSpawner").AddComponent<Man_SpawnControl>();
         men.enabled = false;
         men.crewMember.Add(new CrewMember_variable { name = "Ahab", alive = false, isQuestioned = true });
@@ -509,11 +510,11 @@ public class ShipTests : GameTest
         saved.pingerType = 1;
         saved.cannonRepair = false;
         men.crewMember.Clear();
-        cam.transform.position = Vector3.zero;
+        cam.GetComponent<FollowTarget_X_Y>().Follow_Y_Distance = -5;
         Press(KeyCode.F6);
 
         Assert.Equal((3, 2, true), (saved.currentAct, saved.pingerType, saved.cannonRepair));
-        Assert.Equal(new Vector3(1, 2, -30), cam.transform.position);
+        Assert.Equal(new Vector3(0, 1, -30), cam.transform.position);
         CrewMember_variable member = Assert.Single(men.crewMember);
         Assert.Equal(("Ahab", false, true), (member.name, member.alive, member.isQuestioned));
     }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Object (the Unity engine can't be had here): name, null-like when
-// destroyed, Destroy at the end of the frame, Instantiate (cloning the whole hierarchy) and
+// destroyed, Destroy at the end of the frame or DestroyImmediate at once, Instantiate (cloning the whole hierarchy) and
 // FindObjectsOfType over the active scene objects.
 using System;
 using System.Collections;
@@ -31,6 +31,8 @@ namespace UnityEngine {
             if (IsNull(obj)) return;
             Lifecycle.destroys.Add((obj, Time.timeD + Math.Max(0f, t)));
         }
+
+        public static void DestroyImmediate(Object obj) => Lifecycle.DestroyNow(obj);
 
         public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
