@@ -149,7 +149,7 @@ namespace UnityEngine {
                 if (b.live && !b.destroyed && (b.started || !needStart)) Call(b, message);
         }
 
-        // One frame, in the order of STANDIN.md.
+        // One frame: time, Start, physics, Update, coroutines, LateUpdate, end of frame, destroys.
         internal static void Step(float dt) {
             frame++;
             inFrame = true;
