@@ -50,7 +50,7 @@ public class AudioManager : MonoBehaviour
         PlayStormAmbient();
         PlayShipAmbient();
 
-        RuntimeManager.CreateInstance("event:/MUSIC/Strings").start();
+        music.start();
 
         surfaceFilter.start();
     }
@@ -94,6 +94,7 @@ public class AudioManager : MonoBehaviour
     public void PlayLightning(float volume)
     {
         var rng = Random.Range(1, 4);
+        lightning.release();
         lightning = RuntimeManager.CreateInstance($"event:/SFX/Environment/Lightning0{rng}");
         lightning.setVolume(volume);
         lightning.start();

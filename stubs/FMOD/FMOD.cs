@@ -36,6 +36,9 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
+        // The instance is freed once it stops; nothing sounds here, so nothing is held.
+        public RESULT release() => state == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+
         public RESULT setVolume(float volume) {
             if (state == null) return RESULT.ERR_INVALID_HANDLE;
             state.volume = volume;
