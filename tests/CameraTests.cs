@@ -98,19 +98,22 @@ public class CameraTests : GameTest
     [Fact]
     public void ShakeMovesTheCameraUntilTheCappedStressFades()
     {
+        // One camera follows the ship, the other stands still.
         Vector3 at = new Vector3(0, 1, -60);
-        Camera cam = MainCamera(at, Ship());
+        Transform[] cams = { MainCamera(at, Ship()).transform, MainCamera(at).transform };
         Collector();
         Host.SetMousePosition(Middle);
-        CameraShake shake = cam.GetComponent<CameraShake>();
         Host.Run(0.5f);
-        Assert.Equal(at, cam.transform.position);
-        shake.InduceStress(0.6f);
-        shake.InduceStress(0.6f);
+        Assert.All(cams, cam => Assert.Equal(at, cam.position));
+        foreach (Transform cam in cams)
+        {
+            cam.GetComponent<CameraShake>().InduceStress(0.6f);
+            cam.GetComponent<CameraShake>().InduceStress(0.6f);
+        }
         Host.Run(0.5f);
-        Assert.NotEqual(at, cam.transform.position);
+        Assert.All(cams, cam => Assert.NotEqual(at, cam.position));
         Host.Run(0.2f);
-        Assert.Equal(at, cam.transform.position);
+        Assert.All(cams, cam => Assert.Equal(at, cam.position));
     }
 
     [Fact]
