@@ -150,7 +150,7 @@ public class CrewDialogs : MonoBehaviour
 
             if (audioClip.Trim() == "" || audioClip == null)
             {
-                length = 4;
+                length = 4000;
             }
             else
             {
@@ -175,7 +175,7 @@ public class CrewDialogs : MonoBehaviour
 
             if (audioClip.Trim() == "" || audioClip == null)
             {
-                length = 4;
+                length = 4000;
             }
             else
             {
@@ -290,6 +290,7 @@ public class CrewDialogs : MonoBehaviour
             talkingMember.transform.GetChild(4).gameObject.SetActive(true);
 
             string dialogText = talkingMemberScript.dialog.DEATH[UnityEngine.Random.Range(0, talkingMemberScript.dialog.DEATH.Count)];
+            audioClip = getAudio(dialogText, deathMember)[1];
             AudioManager.instance?.PlayOneShot(gameObject, getAudio(dialogText, deathMember)[1]);
             talkingMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text =
                 (getAudio(dialogText, deathMember)[0]);

@@ -375,6 +375,12 @@ public class CrewTests : GameTest
         Press(KeyCode.I);
         Assert.Contains(BubbleText(ann.gameObject), Lines(ann.dialog.IDLE));
         Assert.Contains("event:/VOICE/Crew/Crew_IDLE", Sounds("oneshot"));
+        // A line without audio stays up for 4 s.
+        ann.dialog.IDLE[0] = ann.dialog.IDLE[1] = "Quiet night.";
+        Host.Run(3);
+        Press(KeyCode.I);
+        Host.Run(3);
+        Assert.True(ann.transform.GetChild(4).gameObject.activeSelf);
     }
 
     [Fact]
