@@ -54,7 +54,7 @@ public class Man_SpawnControl : MonoBehaviour
             dialog[i].InitDic();
             TextAsset voiceFile = Resources.Load<TextAsset>(dialog[i].voiceLines);
             string text = Encoding.UTF8.GetString(voiceFile.bytes);
-            string[] lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] lines = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
 
             dialog[i].ACT1.Clear();
             dialog[i].ACT2.Clear();

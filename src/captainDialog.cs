@@ -27,7 +27,7 @@ public class CaptainDialog : MonoBehaviour {
         TextAsset txt = (TextAsset) Resources.Load(dialog.voiceLines, typeof(TextAsset));
 
         string realText; realText = Encoding.UTF8.GetString(txt.bytes);
-        string[] test = realText.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.None);
+        string[] test = realText.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None);
 
         dialog.INTROCUTSCENE.Clear();
         dialog.ACT1CUTSCENE.Clear();

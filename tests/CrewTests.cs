@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -219,6 +220,14 @@ public class CrewTests : GameTest
     public void VoiceLinesLoadEachSectionUpToItsEndAndOnceAfterAReload()
     {
         CrewScene("Ann Bonny");
+        // The voice files with Windows line ends.
+        foreach (string file in new[] { "CrewVoiceLines", "CaptainVoiceLines" })
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, "Resources", file);
+            File.WriteAllText(path + "Crlf.txt", File.ReadAllText(path + ".txt").Replace("\n", "\r\n"));
+        }
+        spawner.dialog[0].voiceLines += "Crlf";
+        captain.dialog.voiceLines += "Crlf";
         Host.Step();
         CrewVoiceLines crew = spawner.dialog[0];
         CaptainVoiceLines lines = captain.dialog;
