@@ -193,9 +193,11 @@ public class TextCamera3D : MonoBehaviour
         //We'll need to readjust if the screenSize has changed.
         if (Screen.height != screenHeight || Screen.width != screenWidth)
         {
-            // Destroying the cameras also removes the canvas and images parented under them.
+            // Destroying the cameras also removes the canvas and images parented under them; their textures go too.
             Destroy(textCam);
             Destroy(rainCam);
+            Destroy(rt);
+            Destroy(rainTX);
 
 
             screenWidth = Screen.width;

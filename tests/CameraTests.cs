@@ -164,9 +164,11 @@ public class CameraTests : GameTest
 
         Host.Step();
         Built(1920, 1080);
+        Texture[] old = { text.textCam.GetComponent<Camera>().targetTexture, text.rainCam.GetComponent<Camera>().targetTexture };
         Host.SetScreenSize(1280, 720);
         Host.Step();
         Built(1280, 720);
+        Assert.All(old, t => Assert.True(t == null));
     }
 
     [Fact]
