@@ -140,7 +140,7 @@ public class Camera_scroll : MonoBehaviour
 
             if (followYdist < heightLimitNegative)
             {
-                followYdist = heightLimitNegative - .01f; 
+                followYdist = heightLimitNegative + .01f; 
                 gameObject.GetComponent<FollowTarget_X_Y>().Follow_Y_Distance = followYdist;
             }
 

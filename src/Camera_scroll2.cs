@@ -113,7 +113,7 @@ public class Camera_scroll2 : MonoBehaviour
 
             if (followYdist < heightLimitNegative)
             {
-                followYdist = heightLimitNegative - .01f; 
+                followYdist = heightLimitNegative + .01f; 
                 gameObject.GetComponent<FollowTarget_X_Y>().Follow_Y_Distance = followYdist;
             }
 

@@ -41,10 +41,10 @@ public class CameraTests : GameTest
         Assert.Equal(-10f, cam.position.y, 3);
         data.mainMenu.SetActive(false);
         Wheel(-10);
-        Assert.Equal(-70.01f, cam.position.y, 3);
+        Assert.Equal(-69.99f, cam.position.y, 3);
         Host.SetMousePosition(new Vector3(960, 1075, 0));
         Host.Run(10 / 60f);
-        Assert.Equal(-70.01f + 10 * 0.3f * (2 * 1075f / 1080 - 1), cam.position.y, 3);
+        Assert.Equal(-69.99f + 10 * 0.3f * (2 * 1075f / 1080 - 1), cam.position.y, 3);
         Host.SetMousePosition(Middle);
         Wheel(10);
         Assert.Equal(1.99f, cam.position.y, 3);
