@@ -74,7 +74,7 @@ public static class GenericTools {
 		float bestDistance = 0f;
 		float bestLerp = startLerp;
 		while (stepLerp < 1f) {
-			stepLerp += stepSize;
+			stepLerp = Mathf.Clamp01(stepLerp + stepSize);
 			var tempPos = GetBezierPosition(bezier, stepLerp);
 			var   dist    = Vector3.Distance(lastPos, tempPos);
 			float delta   = dist;
@@ -156,9 +156,9 @@ public static class GenericTools {
 
 		foreach (var e in enumerable) {
 			index++;
-			if ((Object) e == asd) break;
+			if ((Object) e == asd) return index;
 		}
 
-		return index;
+		return -1;
 	}
 }
