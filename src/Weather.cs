@@ -197,7 +197,7 @@ public class Weather : MonoBehaviour
 
 
         //Clouds
-        cloudConfg.overallDensity = Mathf.Lerp(1f, cloudCoverageStart, target);
+        cloudConfg.overallDensity = Mathf.Lerp(1f, cloudShapeStart, target);
         cloudConfg.cloudTypeModifier = Mathf.Lerp(1f, cloudTypeStart, target);
         cloudConfg.cloudCoverageModifier = Mathf.Lerp(1f, cloudCoverageStart, target);
     }

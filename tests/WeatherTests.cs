@@ -80,7 +80,7 @@ public class WeatherTests : GameTest
         Assert.Equal(0.5f, Drops(w.camRainPE).main.startColor.a, 2);
         Assert.InRange(Drops(w.triplanarGroundPE).emission.rateOverTime, 5040, 5060);
         Assert.InRange(w.stromCloud.transform.position.x, -502, -498);
-        Assert.Equal(0.6f, w.cloudConfg.overallDensity, 2);
+        Assert.Equal(0.5f, w.cloudConfg.overallDensity, 2);
         Assert.Equal(0.7f, w.cloudConfg.cloudTypeModifier, 2);
         // Half the crew is dead: the storm ambience starts again.
         Assert.Equal(2, Sounds("start").Count(s => s == Env + "OceanStorm01"));
