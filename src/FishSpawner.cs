@@ -22,20 +22,22 @@ public class FishSpawner : MonoBehaviour {
 
 	public GameObject[] fishPrefabs;
 
+	Coroutine spawning, rangeChecking, rogueSpawning;
+
 	void Awake() {
 		instance = this;
 	}
 
 	void OnEnable() {
-		StartCoroutine(SpawnFishes());
-		StartCoroutine(CheckFishRanges());
-		StartCoroutine(TrySpawnRogue());
+		spawning = StartCoroutine(SpawnFishes());
+		rangeChecking = StartCoroutine(CheckFishRanges());
+		rogueSpawning = StartCoroutine(TrySpawnRogue());
 	}
 
 	void OnDisable() {
-		StopCoroutine(SpawnFishes());
-		StopCoroutine(CheckFishRanges());
-		StopCoroutine(TrySpawnRogue());
+		StopCoroutine(spawning);
+		StopCoroutine(rangeChecking);
+		StopCoroutine(rogueSpawning);
 	}
 
 	IEnumerator SpawnFishes() {

@@ -73,11 +73,14 @@ public class SpawnTests : GameTest
     {
         Sea();
         Collector().pingerType = pinger;
-        Spawner(Kinds(3), null, new[] { 1f, 0, 0 }, new[] { 0, 1f, 0 }, new[] { 0, 0, 1f });
+        FishSpawner spawner = Spawner(Kinds(3), null, new[] { 1f, 0, 0 }, new[] { 0, 1f, 0 }, new[] { 0, 0, 1f });
+        // Enabled again, it spawns at once and runs one spawn loop.
+        spawner.enabled = false;
+        spawner.enabled = true;
 
         Host.Run(3);
 
-        Assert.Equal(4, Fish.allFish.Count);
+        Assert.Equal(5, Fish.allFish.Count);
         Assert.All(Fish.allFish, f => Assert.Equal($"Fish{kind}(Clone)", f.name));
     }
 

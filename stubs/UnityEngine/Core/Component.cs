@@ -57,6 +57,10 @@ namespace UnityEngine {
         public void StopCoroutine(IEnumerator routine) {
             foreach (var c in routines) if (c.routine == routine) c.done = true;
         }
+
+        public void StopCoroutine(Coroutine routine) {
+            if (routine != null) routine.done = true;
+        }
     }
 
     public partial class ScriptableObject : Object {
