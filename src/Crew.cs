@@ -80,7 +80,7 @@ public class Crew : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         var canno = other.GetComponent<cannon>();
-        var fish = other.transform.parent.GetComponent<Fish>();
+        var fish = other.transform.parent?.GetComponent<Fish>();
 
         if (fish != null && fish.OnBezier && !fish.hasKilled)
         {
