@@ -64,7 +64,7 @@ public class droploot : MonoBehaviour
 
             Destroy(Instantiate(explodeEffect, transform.position, Quaternion.identity), 2);
            Debug.Log("DEAD");
-           for (int i = 0; i < Random.Range(minLootDrop,maxLootDrop+1); i++)
+           for (int i = 0, drops = Random.Range(minLootDrop,maxLootDrop+1); i < drops; i++)
            {
                Vector3 randomPos = new Vector3(transform.position.x + Random.Range(-4,4),transform.position.y + Random.Range(-3,3),transform.position.z);
                Instantiate(prefabs[fishSize-1], randomPos, prefabs[fishSize-1].transform.rotation);
