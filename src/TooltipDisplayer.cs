@@ -20,6 +20,15 @@ public class TooltipDisplayer : MonoBehaviour
 		}
 	}
 
+	// The tooltip is a separate object; it goes with its owner.
+	private void OnDestroy()
+	{
+		if (tooltipObject != null)
+		{
+			Destroy(tooltipObject);
+		}
+	}
+
 	public void EvaluateHoverTime()
 	{
 		if (Time.time <= disableTime && Time.time >= enableTime && Crest.OceanRenderer.Instance.IsAboveWater(transform.position))
