@@ -127,8 +127,8 @@ public class Bait : MonoBehaviour
         Camera.main.GetComponent<CameraShake>().frequency = 50f;
         Camera.main.GetComponent<CameraShake>().recoverySpeed = 2f;
         Camera.main.GetComponent<CameraShake>().InduceStress(1f);
-        GameObject shielder = Instantiate(particleEffect, transform.position, Quaternion.identity);
+        GameObject particle = Instantiate(particleEffect, transform.position, Quaternion.identity);
         gameObject.GetComponent<Animator>().StopPlayback();
-        Destroy(shielder, 6);
+        Destroy(particle, 6);
     }
 }

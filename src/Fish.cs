@@ -87,9 +87,9 @@ public class Fish : MonoBehaviour {
 				}
 			}
 		} else {
-			float gravity = 3999f;
+			float speed = 3999f;
 			rigidbody.velocity      += Vector3.down * 9.82f * Time.deltaTime;
-			transform.rotation      =  Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(rigidbody.velocity), gravity * profile.rotateSpeed * Time.deltaTime);
+			transform.rotation      =  Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(rigidbody.velocity), speed * profile.rotateSpeed * Time.deltaTime);
 		}
 
 		if (rigidbody.velocity.magnitude > maxSpeed) {

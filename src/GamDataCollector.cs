@@ -104,34 +104,34 @@ public class GamDataCollector : MonoBehaviour
         crafting = false;
         gunType = 1;
         pingerType = 1;
-        GameObject[] abc = GameObject.FindObjectsOfType<GameObject>();
-        for(int i = 0; i < abc.Length; i++)
+        GameObject[] objs = GameObject.FindObjectsOfType<GameObject>();
+        for(int i = 0; i < objs.Length; i++)
         {
-            if(abc[i].GetComponent<Bait>() != null)
+            if(objs[i].GetComponent<Bait>() != null)
             {
-                bait = abc[i].gameObject;
+                bait = objs[i].gameObject;
             }
-            else if(abc[i].tag == "light")
+            else if(objs[i].tag == "light")
             {
-                light = abc[i].gameObject;
+                light = objs[i].gameObject;
             }
-            else if(abc[i].GetComponent<cannon>() != null)
+            else if(objs[i].GetComponent<cannon>() != null)
             {
                 
-                if(abc[i].GetComponent<cannon>().gunTypeName == "turret"){
-                    gun = abc[i].gameObject;
+                if(objs[i].GetComponent<cannon>().gunTypeName == "turret"){
+                    gun = objs[i].gameObject;
                 }else{
-                    this.cannon = abc[i].gameObject;
+                    this.cannon = objs[i].gameObject;
 
                 }
             }
-            else if(abc[i].GetComponent<Pinger>() != null)
+            else if(objs[i].GetComponent<Pinger>() != null)
             {
-                pinger = abc[i].gameObject;
+                pinger = objs[i].gameObject;
             }
-            else if(abc[i].GetComponent<CanvasRaycas>() != null)
+            else if(objs[i].GetComponent<CanvasRaycas>() != null)
             {
-                canvas = abc[i].gameObject;
+                canvas = objs[i].gameObject;
                 upgrades = canvas;
                 upgrades.SetActive(false);
             }

@@ -151,12 +151,12 @@ public static class GenericTools {
 		return pos;
 	}
 
-	public static int GetIndexOf(IEnumerable enumerable, Object asd) {
+	public static int GetIndexOf(IEnumerable enumerable, Object item) {
 		int index = -1;
 
 		foreach (var e in enumerable) {
 			index++;
-			if ((Object) e == asd) return index;
+			if ((Object) e == item) return index;
 		}
 
 		return -1;

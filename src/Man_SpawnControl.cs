@@ -263,8 +263,8 @@ public class Man_SpawnControl : MonoBehaviour
             if (canWalk)
             {
                 Transform master = gameObject.transform.Find("MasterSailor");
-                Transform pampaha = walkRoutes[selected].transform.Find("StartPoint");
-                GameObject newSailor = Instantiate(sailor_Normal, pampaha.position, sailor_Normal.transform.rotation, master.transform);
+                Transform startPoint = walkRoutes[selected].transform.Find("StartPoint");
+                GameObject newSailor = Instantiate(sailor_Normal, startPoint.position, sailor_Normal.transform.rotation, master.transform);
 
                 for (int i = 0; i < crewMember.Count; i++)
                 {

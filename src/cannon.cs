@@ -147,9 +147,9 @@ public class cannon : MonoBehaviour {
                 yield return new WaitForSeconds(.025f);
             }
         } else {
-            var cam = Camera.main.GetComponent<CameraShake>();
-            cam.frequency = 50f;
-            cam.recoverySpeed = 2;
+            var shake = Camera.main.GetComponent<CameraShake>();
+            shake.frequency = 50f;
+            shake.recoverySpeed = 2;
             Camera.main.GetComponent<CameraShake>().InduceStress(1);
             if (particle != null) {
                 particle.Play();

@@ -26,8 +26,8 @@ public class CaptainDialog : MonoBehaviour {
 
         TextAsset txt = (TextAsset) Resources.Load(dialog.voiceLines, typeof(TextAsset));
 
-        string realText; realText = Encoding.UTF8.GetString(txt.bytes);
-        string[] test = realText.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None);
+        string realText = Encoding.UTF8.GetString(txt.bytes);
+        string[] lines = realText.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None);
 
         dialog.INTROCUTSCENE.Clear();
         dialog.ACT1CUTSCENE.Clear();
@@ -53,19 +53,19 @@ public class CaptainDialog : MonoBehaviour {
         dialog.DEATH.Clear();
 
         //populate dictionary with big message
-        for (int i = 0; i < test.Length; i++) {
-            if (test[i].Contains("#") && !test[i].Contains("#END")) {
+        for (int i = 0; i < lines.Length; i++) {
+            if (lines[i].Contains("#") && !lines[i].Contains("#END")) {
                 //grab key name
-                string keyname = test[i].Substring(1);
+                string keyname = lines[i].Substring(1);
                 //go a few lines down and grab text until #END
-                for (int ii = i + 1; ii < test.Length; ii++) {
-                    if (test[ii].Contains("#END")) {
+                for (int ii = i + 1; ii < lines.Length; ii++) {
+                    if (lines[ii].Contains("#END")) {
                         break;
                     }
                     //add text to list
                     List<string> extractedList;
                     if (dialog.dicci.TryGetValue(keyname, out extractedList)) {
-                        extractedList.Add(test[ii]);
+                        extractedList.Add(lines[ii]);
                     }
                 }
             }
@@ -88,10 +88,10 @@ public class CaptainDialog : MonoBehaviour {
                 if (command && crewMember != null) {
                     crewMember.transform.GetChild(4).gameObject.SetActive(true);
                     CrewDialogs.instance.canTalk = false;
-                    string test = crewMember.GetComponent<Crew>().dialog.TAKEORDER[Random.Range(0, crewMember.GetComponent<Crew>().dialog.TAKEORDER.Count)];
-                    if (CrewDialogs.getAudio(test, crewMember.name)[1] != "")
-                        AudioManager.instance?.PlayOneShot(gameObject, CrewDialogs.getAudio(test, crewMember.name)[1]);
-                    crewMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, crewMember.name)[0];
+                    string dialogText = crewMember.GetComponent<Crew>().dialog.TAKEORDER[Random.Range(0, crewMember.GetComponent<Crew>().dialog.TAKEORDER.Count)];
+                    if (CrewDialogs.getAudio(dialogText, crewMember.name)[1] != "")
+                        AudioManager.instance?.PlayOneShot(gameObject, CrewDialogs.getAudio(dialogText, crewMember.name)[1]);
+                    crewMember.transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, crewMember.name)[0];
                     command = false;
                 }
 
@@ -159,23 +159,23 @@ public class CaptainDialog : MonoBehaviour {
 
     public void DeathDialog() {
         //play clip
-        string test = dialog.DEATH[Random.Range(0, dialog.DEATH.Count)];
-        audioClip = CrewDialogs.getAudio(test, "")[1];
+        string dialogText = dialog.DEATH[Random.Range(0, dialog.DEATH.Count)];
+        audioClip = CrewDialogs.getAudio(dialogText, "")[1];
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
-        AudioManager.instance?.PlayOneShot(gameObject, CrewDialogs.getAudio(test, "")[1]);
+        AudioManager.instance?.PlayOneShot(gameObject, CrewDialogs.getAudio(dialogText, "")[1]);
         //play text
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
     }
 
     public void GunLv2() {
         audioClip = "event:/VOICE/Captain/Captain_GUNLV2";
-        string test = dialog.GUNLV2[Random.Range(0, dialog.GUNLV2.Count)];
+        string dialogText = dialog.GUNLV2[Random.Range(0, dialog.GUNLV2.Count)];
 
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         AudioManager.instance?.PlayOneShot(gameObject, "event:/VOICE/Captain/Captain_GUNLV2");
     }
 
@@ -184,8 +184,8 @@ public class CaptainDialog : MonoBehaviour {
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        string test = dialog.GUNLV3[Random.Range(0, dialog.GUNLV3.Count)];
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        string dialogText = dialog.GUNLV3[Random.Range(0, dialog.GUNLV3.Count)];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         AudioManager.instance?.PlayOneShot(gameObject, "event:/VOICE/Captain/Captain_GUNLV3");
     }
 
@@ -194,8 +194,8 @@ public class CaptainDialog : MonoBehaviour {
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        string test = dialog.FADLV2[Random.Range(0, dialog.FADLV2.Count)];
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        string dialogText = dialog.FADLV2[Random.Range(0, dialog.FADLV2.Count)];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         AudioManager.instance?.PlayOneShot(gameObject, "event:/VOICE/Captain/Captain_FADLV2");
     }
 
@@ -204,8 +204,8 @@ public class CaptainDialog : MonoBehaviour {
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        string test = dialog.FADLV3[Random.Range(0, dialog.FADLV3.Count)];
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        string dialogText = dialog.FADLV3[Random.Range(0, dialog.FADLV3.Count)];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         AudioManager.instance?.PlayOneShot(gameObject, "event:/VOICE/Captain/Captain_FADLV3");
     }
 
@@ -214,8 +214,8 @@ public class CaptainDialog : MonoBehaviour {
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        string test = dialog.CANNONFIX[Random.Range(0, dialog.CANNONFIX.Count)];
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        string dialogText = dialog.CANNONFIX[Random.Range(0, dialog.CANNONFIX.Count)];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         AudioManager.instance?.PlayOneShot(gameObject, "event:/VOICE/Captain/Captain_CANNONFIX");
     }
 
@@ -224,19 +224,19 @@ public class CaptainDialog : MonoBehaviour {
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        string test = dialog.KILLBOSS[Random.Range(0, dialog.KILLBOSS.Count)];
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        string dialogText = dialog.KILLBOSS[Random.Range(0, dialog.KILLBOSS.Count)];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         AudioManager.instance?.PlayOneShot(gameObject, "event:/VOICE/Captain/Captain_KILLBOSS");
     }
 
     public void LureDrop() {
-        string test = dialog.LUREDROP[Random.Range(0, dialog.LUREDROP.Count)];
-        audioClip = CrewDialogs.getAudio(test, "")[1];
+        string dialogText = dialog.LUREDROP[Random.Range(0, dialog.LUREDROP.Count)];
+        audioClip = CrewDialogs.getAudio(dialogText, "")[1];
         textTimer = 0f;
         transform.GetChild(4).gameObject.SetActive(true);
         //play text
-        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(test, "")[0];
+        transform.GetChild(4).GetComponentInChildren<TextMeshPro>().text = CrewDialogs.getAudio(dialogText, "")[0];
         //play clip
-        AudioManager.instance?.PlayOneShot(gameObject, CrewDialogs.getAudio(test, "")[1]);
+        AudioManager.instance?.PlayOneShot(gameObject, CrewDialogs.getAudio(dialogText, "")[1]);
     }
 }

@@ -17,13 +17,13 @@ public class lootScript : MonoBehaviour
         Destroy(gameObject, 7);
         cantLoot = false;
         isGoing = false;
-        GameObject[] abc = GameObject.FindObjectsOfType<GameObject>();
-        for (int i = 0; i < abc.Length; i++)
+        GameObject[] objs = GameObject.FindObjectsOfType<GameObject>();
+        for (int i = 0; i < objs.Length; i++)
         {
-            if (abc[i].GetComponent<CanvasRaycas>() != null)
+            if (objs[i].GetComponent<CanvasRaycas>() != null)
             {
-                canvasTarget = abc[i].GetComponent<CanvasRaycas>().selected;
-                bluePrint = abc[i].GetComponent<CanvasRaycas>().selected.transform.parent.GetComponent<Blueprint>();
+                canvasTarget = objs[i].GetComponent<CanvasRaycas>().selected;
+                bluePrint = objs[i].GetComponent<CanvasRaycas>().selected.transform.parent.GetComponent<Blueprint>();
             }
         }
         rb = GetComponent<Rigidbody>();
