@@ -50,7 +50,6 @@ public class Camera_scroll : MonoBehaviour
     void Update()
     {
       
-        Vector3 position = cam.transform.position;
 
 
         //CameraRotationLock
@@ -72,21 +71,16 @@ public class Camera_scroll : MonoBehaviour
             cameraController.enabled = true;
 
 
-            var playerObj = cameraController.TargetObj_Player;
             var distanceY = cameraController.Follow_Y_Distance;
             var distanceX = cameraController.Follow_X_Distance;
 
 
 
-            Vector3 center = Input.mousePosition;
-            center.y -= (Screen.height/2);
-            center.x -= (Screen.width/2);
             float clampedMouseY = Mathf.InverseLerp(0, Screen.height, Input.mousePosition.y);
             clampedMouseY = Mathf.Lerp(-1.0f, 1.0f, clampedMouseY);
             float clampedMouseX = Mathf.InverseLerp(0, Screen.width, Input.mousePosition.x);
             Mathf.Lerp(-1.0f, 1.0f, clampedMouseX);
 
-            var distanceTimeFactor = speed * Time.deltaTime;
 
             followYdist = distanceY + ((Input.mouseScrollDelta.y) * scrolwheel_sensitivity);
             followXdist = distanceX + ((Input.mouseScrollDelta.x) * scrolwheel_sensitivity);
@@ -161,16 +155,12 @@ public class Camera_scroll : MonoBehaviour
 
             var xdistance = cam.GetComponent<FollowTarget_X_Y>().Follow_X_Distance ;
 
-            var ydistance = cam.GetComponent<FollowTarget_X_Y>().Follow_Y_Distance ;
-
             var zdistance = cam.GetComponent<FollowTarget_X_Y>().Follow_Z_Distance ;
 
             FollowTarget_X_Y cameraController = gameObject.GetComponent<FollowTarget_X_Y>();
 
                 cameraController.enabled = false;
 
-            var playerObj = followTarget;
-            var distanceTime = speed * Time.deltaTime;
             var vec = new Vector3 (xdistance, 0, zdistance);
             cam.transform.position = followTarget.transform.position + vec;
 

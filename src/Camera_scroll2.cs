@@ -46,7 +46,6 @@ public class Camera_scroll2 : MonoBehaviour
     {
 
 
-        Vector3 position = cam.transform.position;
 
 
 
@@ -63,21 +62,14 @@ public class Camera_scroll2 : MonoBehaviour
 
 
 
-            var playerObj = cameraController.TargetObj_Player;
             var distanceY = cameraController.Follow_Y_Distance;
             var distanceX = cameraController.Follow_X_Distance;
 
 
 
-            Vector3 center = Input.mousePosition;
-            center.y -= (Screen.height/2);
-            center.x -= (Screen.width/2);
             float clampedMouseY = Mathf.InverseLerp(0, Screen.height, Input.mousePosition.y);
             clampedMouseY = Mathf.Lerp(-1.0f, 1.0f, clampedMouseY);
-            float clampedMouseX = Mathf.InverseLerp(0, Screen.width, Input.mousePosition.x);
-            clampedMouseX = Mathf.Lerp(-1.0f, 1.0f, clampedMouseX);
 
-            var distanceTimeFactor = speed * Time.deltaTime;
 
             followYdist = distanceY + ((Input.mouseScrollDelta.y) * scrolwheel_sensitivity);
             followXdist = distanceX + ((Input.mouseScrollDelta.x) * scrolwheel_sensitivity);
@@ -142,8 +134,6 @@ public class Camera_scroll2 : MonoBehaviour
 
                 cameraController.enabled = false;
 
-            var playerObj = followTarget;
-            var distanceTime = speed * Time.deltaTime;
             var vec = new Vector3 (xdistance,ydistance, zdistance);
             cam.transform.position = followTarget.transform.position + vec;
 

@@ -79,7 +79,6 @@ public class Crew : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        var canno = other.GetComponent<cannon>();
         var fish = other.transform.parent?.GetComponent<Fish>();
 
         if (fish != null && fish.OnBezier && !fish.hasKilled)

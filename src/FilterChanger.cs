@@ -5,9 +5,7 @@ public class FilterChanger : MonoBehaviour {
 	public float pingerInterval = 3f;
 	void             Update() {
 		float waterLevel = Crest.OceanRenderer.Instance?.GetWaterLevel(transform.position) ?? 0f;
-		bool  uw         = underWater;
-
-		uw = transform.position.y < waterLevel;
+		bool  uw         = transform.position.y < waterLevel;
 
 		if (uw != underWater) {
 			AudioManager.instance?.SetAudioFilter(uw);

@@ -116,10 +116,8 @@ public class GameController : MonoBehaviour {
                 foreach (var canvas in canvasses)
                 {
                     
-                    var canvasObj = (Component)canvas;
-
-                    var graph = canvasObj.GetComponent<GraphicRaycaster>();
-                    var evSys = canvasObj.GetComponent<EventSystem>();
+                    var graph = canvas.GetComponent<GraphicRaycaster>();
+                    var evSys = canvas.GetComponent<EventSystem>();
 
                     if (graph != null && evSys != null)
                     {

@@ -76,8 +76,7 @@ public static class GenericTools {
 		while (stepLerp < 1f) {
 			stepLerp = Mathf.Clamp01(stepLerp + stepSize);
 			var tempPos = GetBezierPosition(bezier, stepLerp);
-			var   dist    = Vector3.Distance(lastPos, tempPos);
-			float delta   = dist;
+			float delta   = Vector3.Distance(lastPos, tempPos);
 			if (delta > bestDistance) {
 				if (delta > maxDistanceDelta) {
 					break;
@@ -120,8 +119,7 @@ public static class GenericTools {
 			while (newLerp < targetLerp) {
 				newLerp = Mathf.Clamp(newLerp + stepSize * sign, startLerp, targetLerp);
 				Vector3 tempPos = GetBezierPosition(bezier, newLerp);
-				var   dist    = Vector3.Distance(lastPos, tempPos);
-				float delta   = dist;
+				float delta   = Vector3.Distance(lastPos, tempPos);
 				if (delta > bestDistance) {
 					if (delta > maxDistanceDelta) {
 						break;
@@ -135,8 +133,7 @@ public static class GenericTools {
 			while (newLerp > targetLerp) {
 				newLerp = Mathf.Clamp(newLerp + stepSize * sign, targetLerp, startLerp);
 				Vector3 tempPos = GetBezierPosition(bezier, newLerp);
-				var   dist    = Vector3.Distance(lastPos, tempPos);
-				float delta   = dist;
+				float delta   = Vector3.Distance(lastPos, tempPos);
 				if (delta > bestDistance) {
 					if (delta > maxDistanceDelta) {
 						break;

@@ -109,8 +109,7 @@ public class Man_SpawnControl : MonoBehaviour
                 {
                     if (a.name == "EndPoint")
                     {
-                        Transform ba = a.transform;
-                        GameObject newRouteEnd = Instantiate(sailor_Glow, ba.transform.position, sailor_Normal.transform.rotation, masterSailorSpawns.transform);
+                        GameObject newRouteEnd = Instantiate(sailor_Glow, a.position, sailor_Normal.transform.rotation, masterSailorSpawns.transform);
                         walRoutesEndPoint.Add(newRouteEnd);
                         newRouteEnd.SetActive(false);
                     }
@@ -345,7 +344,6 @@ public class Man_SpawnControl : MonoBehaviour
         Vector3 p1 = walkRoutes[selected].transform.GetChild(1).position;
         Vector3 p2 = walkRoutes[selected].transform.GetChild(2).position;
         Vector3 p3 = walkRoutes[selected].transform.GetChild(3).position;
-        Vector3 lastPos = p0;
         GenericTools.Bezier bezier = GenericTools.BezierFromRoute(walkRoutes[selected].transform);
         GenericTools.CalculateBezierLength(ref bezier);
         var length = bezier.length;
@@ -418,7 +416,6 @@ public class Man_SpawnControl : MonoBehaviour
         Vector3 p1 = walkRoutes[selected].transform.GetChild(1).position;
         Vector3 p2 = walkRoutes[selected].transform.GetChild(2).position;
         Vector3 p3 = walkRoutes[selected].transform.GetChild(3).position;
-        Vector3 lastPos = p0;
         GenericTools.Bezier bezier = GenericTools.BezierFromRoute(walkRoutes[selected].transform);
         GenericTools.CalculateBezierLength(ref bezier);
         var length = bezier.length;
@@ -475,7 +472,6 @@ public class Man_SpawnControl : MonoBehaviour
         }
         cancelOrder = true;
         Destroy(comp.gameObject);
-        comp = null;
 
         BookGenerator.instance?.UpdateBook();
     }

@@ -13,7 +13,7 @@ public class StormControl : MonoBehaviour
         stormBezier = GenericTools.BezierFromRoute(route);
         transform.Rotate(Vector3.up * rotateSpeed * Time.deltaTime);
 
-        float amount = 1 - ((float)GetCrewAmount() / (float)GetMaxCrew());
+        float amount = 1 - ((float)GetCrewAmount() / GetMaxCrew());
         Vector3 targetPos = GenericTools.GetBezierPosition(stormBezier, amount);
 
         transform.position = Vector3.MoveTowards(transform.position, targetPos, speed * Time.deltaTime);
