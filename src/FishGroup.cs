@@ -46,7 +46,7 @@ public class FishGroup {
 	public IEnumerator CheckJumpState() {
 		float checkInterval = 0.2f;
 		while (true) {
-			bool wasJumping     = groupsInAir.Count                                                                                                                                                                != 0;
+			bool wasJumping     = groupsInAir.Count != 0;
 			bool wentBackInside = true;
 			foreach (Fish fish in fishes) {
 				// Skip non-started fish
