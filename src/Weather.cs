@@ -35,7 +35,7 @@ public class Weather : MonoBehaviour
     public int manAliveCount;
 
     private float timer;
-    private float rn;
+    private float timeBetween;
     public int oldManAliveCount;
     public float testOut;
     public float testOutInverse;
@@ -70,7 +70,7 @@ public class Weather : MonoBehaviour
 
     void Start()
     {
-        rn = UnityEngine.Random.Range(minTimeBetween, maxTimeBetween);
+        timeBetween = UnityEngine.Random.Range(minTimeBetween, maxTimeBetween);
 
         visibleMoon = moon.transform.Find("Moon_Empthy").gameObject;
 
@@ -99,11 +99,11 @@ public class Weather : MonoBehaviour
             manAliveCount = manSpawn.GetComponent<Man_SpawnControl>().GetAliveCount();
 
             timer += Time.deltaTime;
-            if (timer >= rn)
+            if (timer >= timeBetween)
             {
                 Lightning();
                 timer = 0f;
-                rn = UnityEngine.Random.Range(minTimeBetween, maxTimeBetween);
+                timeBetween = UnityEngine.Random.Range(minTimeBetween, maxTimeBetween);
             }
 
             // laskuKesken blocks a new target while a ramp runs. Deaths during a ramp are picked
@@ -143,11 +143,11 @@ public class Weather : MonoBehaviour
             nn = normalizedTargetRange;
             
             timer += Time.deltaTime;
-            if (timer >= rn)
+            if (timer >= timeBetween)
             {
                 Lightning();
                 timer = 0f;
-                rn = UnityEngine.Random.Range(minTimeBetween, maxTimeBetween);
+                timeBetween = UnityEngine.Random.Range(minTimeBetween, maxTimeBetween);
             }
             UpdateValues(normalizedTargetRange);
         }
